@@ -1,0 +1,24 @@
+using System;
+
+namespace DotDash
+{
+#if WINDOWS || XBOX
+    static class Program
+    {
+        static void Main()
+        {
+            try
+            {
+                using (DotDashGame game = new DotDashGame())
+                {
+                    game.Run();
+                }
+            }
+            catch (Exception)
+            {
+
+            }
+        }
+    }
+#endif
+}
