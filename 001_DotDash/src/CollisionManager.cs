@@ -105,7 +105,7 @@ namespace DotDash
                                         new Vector2(enemyCollision.X, enemyCollision.Y));
                                 }
                                 // Add score for level
-                                else if (Globals.Mode == Globals.GameMode.MULTIPLAYER)
+                                else if (Globals.Mode == Globals.GameMode.MARATHON_HUNT)
                                 {
                                     MarathonHuntScreen.TriggerCollision(_tower.PlayerColour,
                                         new Vector2(enemyCollision.X, enemyCollision.Y));
@@ -155,7 +155,7 @@ namespace DotDash
 
                             if (towerCollision.Intersects(orbCollision))
                             {
-                                if (_orb.OrbColour == GameColour.SPEED)
+                                if (_orb.OrbColour == GameColour.WHITE)
                                 {
                                     _tower.BoostSpeed();
                                     Cue boostEffect = Audio.ZC2SoundBank.GetCue(BOOST_EFFECT);

@@ -794,7 +794,7 @@ namespace DotDash
         if (controlActive && !exitMenu && !exitToOption)
         {
           //draw the text
-          Color borderColor = new Color((byte)TransitionAlpha, (byte)TransitionAlpha, (byte)TransitionAlpha);
+          Color borderColor = new Color(TransitionAlpha, TransitionAlpha, TransitionAlpha);
 
           spriteBatch.Draw(optionSelector, selectorBox, new Rectangle(0, 0, optionSelector.Width, optionSelector.Height), borderColor,
                            dotRotation,
@@ -849,7 +849,7 @@ namespace DotDash
           exitMenu = true;
         } // if
       }
-      if (input.IsNewKeyPressed(Keys.Enter, ControllingPlayerOne, out playerIndex) || input.IsNewKeyPressed(Keys.A, ControllingPlayerOne, out playerIndex))
+      if (input.IsNewKeyPress(Keys.Enter, ControllingPlayerOne, out playerIndex) || input.IsNewKeyPress(Keys.A, ControllingPlayerOne, out playerIndex))
       {
         optionSelected = true;
         Cue ce = Audio.ZC2SoundBank.GetCue(ACCEPT_EFFECT);
@@ -878,7 +878,7 @@ namespace DotDash
 
       if (!optionSelected && !exitToOption)
       {
-        if (input.IsNewKeyPressed(Keys.B, ControllingPlayerOne, out playerIndex) || input.IsNewKeyPressed(Keys.Escape, ControllingPlayerOne, out playerIndex))
+        if (input.IsNewKeyPress(Keys.B, ControllingPlayerOne, out playerIndex) || input.IsNewKeyPress(Keys.Escape, ControllingPlayerOne, out playerIndex))
         {
           Cue ce = Audio.ZC2SoundBank.GetCue(BACK_EFFECT);
           ce.Play();

@@ -77,7 +77,7 @@ namespace DotDash
         {
             PlayerIndex playerIndex;
 
-            if (input.IsMenuSelect(ControllingLorraVik, out playerIndex))
+            if (input.IsMenuSelect(ControllingPlayerOne, out playerIndex))
             {
                 // Raise the accepted event, then exit the message box.
                 if (Accepted != null)
@@ -85,7 +85,7 @@ namespace DotDash
                 
                 ExitScreen();
             }
-            else if (input.IsMenuCancel(ControllingLorraVik, out playerIndex))
+            else if (input.IsMenuCancel(ControllingPlayerOne, out playerIndex))
             {
                 // Raise the cancelled event, then exit the message box.
                 if (Cancelled != null)

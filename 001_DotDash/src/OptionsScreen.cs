@@ -179,7 +179,7 @@ namespace DotDash
 
                 GlobalSaveDevice.SaveOptions();
             }
-            if (input.IsNewKeyPressed(Keys.B, ControllingPlayerOne, out player) || input.IsNewKeyPressed(Keys.Escape, ControllingPlayerOne, out player))
+            if (input.IsNewKeyPress(Keys.B, ControllingPlayerOne, out player) || input.IsNewKeyPress(Keys.Escape, ControllingPlayerOne, out player))
             {
                 ExitScreen();
                 // player holds the index reported by whichever key check succeeded. If B matched,
@@ -192,7 +192,7 @@ namespace DotDash
                 ExitScreen();
                 ScreenManager.AddScreen(new AwardsScreen(), ControllingPlayerOne);
             }
-            if (input.IsNewKeyPressed(Keys.A, ControllingPlayerOne, out player) || input.IsNewKeyPressed(Keys.Enter, ControllingPlayerOne, out player))
+            if (input.IsNewKeyPress(Keys.A, ControllingPlayerOne, out player) || input.IsNewKeyPress(Keys.Enter, ControllingPlayerOne, out player))
             {
                 ExitScreen();
                 ScreenManager.AddScreen(new AwardsScreen(), ControllingPlayerOne);
@@ -203,7 +203,7 @@ namespace DotDash
                 ExitScreen();
                 ScreenManager.AddScreen(new ControlsScreen(), ControllingPlayerOne);
             }
-            if (input.IsNewKeyPressed(Keys.Y, ControllingPlayerOne, out player))
+            if (input.IsNewKeyPress(Keys.Y, ControllingPlayerOne, out player))
             {
                 ExitScreen();
                 ScreenManager.AddScreen(new ControlsScreen(), ControllingPlayerOne);

@@ -3,7 +3,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using BRAROZO_Framework;
+using DORDEVEX;
 
 //Player class holds all information about the player like dimention on the screen & functionality like colours controls expanding & shrinking
 namespace DotDash

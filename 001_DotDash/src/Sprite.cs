@@ -10,6 +10,7 @@ using Microsoft.Xna.Framework.Media;
 using ProjectMercury;
 using ProjectMercury.Emitters;
 using ProjectMercury.Modifiers;
+using DORDEVEX;
 using ProjectMercury.Renderers;
 
 namespace DotDash

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using BRAROZO_Framework;
+using DORDEVEX;
 
 //Zone class defines all information about the game object zone & its funcionality
 namespace DotDash
