@@ -175,6 +175,8 @@ namespace DotDash
                         SaveHiScores();
                     }
                     HighScoreScreen.MarathonHunt_TopScore = HighScoreScreen.MarathonHuntScores[0];
+                    HighScoreScreen.TimeExtension_TopScore = HighScoreScreen.TimeExtensionScores[0];
+                    HighScoreScreen.Zones_TopScore = HighScoreScreen.ZonesScores[0];
                 }
                 else if (SaveDevice.FileExists(CONTAINER_NAME, fileName_HiScores))
                 {

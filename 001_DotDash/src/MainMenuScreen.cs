@@ -691,6 +691,8 @@ namespace DotDash
             GlowPortals(4, deltaTime);
             ChooseOption(4);
           }
+          // Enter/A is a press, like APressed(): it chooses only in the frame after it.
+          optionSelected = false;
 
           starTrailEffect.Trigger(new Vector2(selectorBox.X, selectorBox.Y));
           starTrailEffect.Update(deltaTime);

@@ -440,7 +440,7 @@ namespace DotDash
 
         private void ResetMultiplier(GameTime gameTime)
         {
-            if (m_KillCount > 0)
+            if (m_KillCount2 > 0)
             {
                
                     if (UtilitiesClass.DelayTimer(gameTime, ref m_MultiplierTimeNow, MULTIPLIER_END, true))

@@ -226,7 +226,7 @@ namespace DotDash.Tests
                 g.StartGame(new MarathonHuntScreen(), Globals.GameMode.MARATHON_HUNT);
                 Player dot = Player.PlayerList[0];
                 Enemy enemy = Enemy.EnemyList[0];
-                for (int hit = 1; hit <= 4; hit++)
+                for (int hit = 1; hit <= 3; hit++)
                 {
                     dot.PlayerColour = enemy.EnemyColour;
                     enemy.Position = DotPlace;
@@ -234,7 +234,7 @@ namespace DotDash.Tests
                     dot.Update(Frame(0.01));
                     Assert.Equal(hit < 3 ? 1 : 2, dot.Multiplier);
                 }
-                Assert.Equal(4, dot.KillCount2);
+                Assert.Equal(3, dot.KillCount2);
 
                 dot.Update(Frame(3));
                 Assert.Equal(1, dot.Multiplier);

@@ -43,6 +43,7 @@ namespace DotDash.Tests
                 Assert.True(SafeEdge.LEFT < 0 && SafeEdge.RIGHT > 1280, "safe area " + SafeEdge.SAFE_EDGE_RECT);
 
                 HighScoreScreen.MarathonHuntScores = null;
+                HighScoreScreen.TimeExtension_TopScore = HighScoreScreen.Zones_TopScore = 0;
                 AwardsScreen.Achecivements = null;
                 InputState input = new InputState();
                 input.CurrentGamePadStates[1] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.A);
@@ -52,6 +53,7 @@ namespace DotDash.Tests
                 Assert.Equal(0.6f, Audio.MusicVolume);
                 Assert.Equal(0.4f, Audio.EffectsVolume);
                 Assert.All(HighScoreScreen.MarathonHuntScores, s => Assert.Equal(1000, s));
+                Assert.Equal(new[] { 1000, 1000, 1000 }, new[] { HighScoreScreen.MarathonHunt_TopScore, HighScoreScreen.TimeExtension_TopScore, HighScoreScreen.Zones_TopScore });
                 Assert.All(AwardsScreen.Achecivements, Assert.False);
                 MainMenuScreen menu = Assert.IsType<MainMenuScreen>(g.Top);
                 Assert.Equal(PlayerIndex.Two, menu.ControllingPlayerOne);
@@ -72,6 +74,9 @@ namespace DotDash.Tests
                 Assert.Equal(0, g.Snapshot().Count(demo, IsRed));
                 Guide.IsTrialMode = true;
 
+                // Enter away from the portals chooses nothing, and must not keep Escape from working.
+                Input.Press(menu, Keys.Enter);
+                g.Frames(1);
                 Input.Press(menu, Keys.Escape);
                 g.RunUntil(() => g.Top is SplashScreen, 120, "title screen");
                 Assert.Null(g.Find<MainMenuScreen>());
