@@ -30,10 +30,6 @@ namespace EasyStorage
         /// </summary>
         public FolderSaveDevice(string rootFolder)
         {
-            if (string.IsNullOrEmpty(rootFolder))
-            {
-                throw new ArgumentException("The root folder is empty.", "rootFolder");
-            }
             m_RootFolder = Path.GetFullPath(rootFolder);
             try
             {
@@ -44,14 +40,6 @@ namespace EasyStorage
                 // IsReady stays false and the game saves nothing.
                 WriteLine("save device: cannot use " + m_RootFolder + ": " + e.Message);
             }
-        }
-
-        /// <summary>
-        /// The folder that holds the containers.
-        /// </summary>
-        public string RootFolder
-        {
-            get { return m_RootFolder; }
         }
 
         /// <summary>
@@ -90,10 +78,6 @@ namespace EasyStorage
         /// </summary>
         public void SaveAsync(string containerName, string fileName, Action<Stream> saveAction)
         {
-            if (saveAction == null)
-            {
-                throw new ArgumentNullException("saveAction");
-            }
             string path = FilePath(containerName, fileName);
             lock (m_Lock)
             {
@@ -107,10 +91,6 @@ namespace EasyStorage
         /// </summary>
         public void Load(string containerName, string fileName, Action<Stream> loadAction)
         {
-            if (loadAction == null)
-            {
-                throw new ArgumentNullException("loadAction");
-            }
             string path = FilePath(containerName, fileName);
             WaitForSaves();
             using (FileStream stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
@@ -121,28 +101,12 @@ namespace EasyStorage
 
         private static string DefaultRootFolder()
         {
-            string data = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            if (string.IsNullOrEmpty(data))
-            {
-                data = AppContext.BaseDirectory;
-            }
-            return Path.Combine(data, "DotDash");
+            return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DotDash");
         }
 
         private string FilePath(string containerName, string fileName)
         {
-            CheckName(containerName, "containerName");
-            CheckName(fileName, "fileName");
             return Path.Combine(m_RootFolder, containerName, fileName);
-        }
-
-        private static void CheckName(string name, string paramName)
-        {
-            if (string.IsNullOrEmpty(name) || name == "." || name == ".." ||
-                name.IndexOfAny(Path.GetInvalidFileNameChars()) >= 0)
-            {
-                throw new ArgumentException("Not a valid file or container name: " + name, paramName);
-            }
         }
 
         private void WaitForSaves()

@@ -41,22 +41,12 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     public sealed class SignedInGamer : Gamer
     {
-        private readonly PlayerIndex m_PlayerIndex;
         private readonly GamerPrivileges m_Privileges;
 
-        internal SignedInGamer(string gamertag, PlayerIndex playerIndex, GamerPrivileges privileges)
+        internal SignedInGamer(string gamertag, GamerPrivileges privileges)
             : base(gamertag)
         {
-            m_PlayerIndex = playerIndex;
             m_Privileges = privileges;
-        }
-
-        /// <summary>
-        /// The pad the gamer is signed in on.
-        /// </summary>
-        public PlayerIndex PlayerIndex
-        {
-            get { return m_PlayerIndex; }
         }
 
         /// <summary>
@@ -94,28 +84,16 @@ namespace Microsoft.Xna.Framework.GamerServices
     /// </summary>
     public sealed class SignedInGamerCollection
     {
-        private readonly List<SignedInGamer> m_Gamers = new List<SignedInGamer>();
-
         internal SignedInGamerCollection()
         {
         }
 
         /// <summary>
-        /// The gamer signed in on the pad, or null when nobody is.
+        /// The gamer signed in on the pad: nobody signs in here, so always null.
         /// </summary>
         public SignedInGamer this[PlayerIndex index]
         {
-            get
-            {
-                foreach (SignedInGamer gamer in m_Gamers)
-                {
-                    if (gamer.PlayerIndex == index)
-                    {
-                        return gamer;
-                    }
-                }
-                return null;
-            }
+            get { return null; }
         }
     }
 }

@@ -49,28 +49,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon,
             AsyncCallback callback, object state)
         {
-            if (title == null)
-            {
-                throw new ArgumentNullException("title");
-            }
-            if (text == null)
-            {
-                throw new ArgumentNullException("text");
-            }
-            if (buttons == null)
-            {
-                throw new ArgumentNullException("buttons");
-            }
             List<string> labels = new List<string>(buttons);
-            if (labels.Count < 1 || labels.Count > 3)
-            {
-                throw new ArgumentException("A message box has one to three buttons.", "buttons");
-            }
-            if (focusButton < 0 || focusButton >= labels.Count)
-            {
-                throw new ArgumentOutOfRangeException("focusButton");
-            }
-
             Console.WriteLine("Guide message box for player " + player + " (" + icon + "): " + title);
             Console.WriteLine(text);
             Console.WriteLine("Buttons: [" + string.Join("] [", labels) + "], chosen: " + labels[focusButton]);
@@ -90,12 +69,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <returns>The index of the button chosen.</returns>
         public static int? EndShowMessageBox(IAsyncResult result)
         {
-            MessageBoxResult box = result as MessageBoxResult;
-            if (box == null)
-            {
-                throw new ArgumentException("The result does not come from BeginShowMessageBox.", "result");
-            }
-            return box.Button;
+            return ((MessageBoxResult)result).Button;
         }
 
         /// <summary>
