@@ -5,6 +5,7 @@
  * newer AddRumble on the same pad replaces the older one, strength and duration alike.
  */
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 
 namespace DotDash
 {
@@ -54,7 +55,7 @@ namespace DotDash
                     {
                         m_TimeLeft[i] = 0;
                         m_IsRumbling[i] = false;
-                        Microsoft.Xna.Framework.Input.GamePad.SetVibration((PlayerIndex)i, 0, 0);
+                        GamePad.SetVibration((PlayerIndex)i, 0, 0);
                     }
                 }
             }
@@ -77,7 +78,7 @@ namespace DotDash
 
             m_TimeLeft[pad] = pSeconds;
             m_IsRumbling[pad] = true;
-            Microsoft.Xna.Framework.Input.GamePad.SetVibration(pPlayerIndex, pLeft, pRight);
+            GamePad.SetVibration(pPlayerIndex, pLeft, pRight);
         }
 
         #endregion
