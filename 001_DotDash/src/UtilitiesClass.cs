@@ -71,15 +71,7 @@ namespace DotDash
         /// </summary>
         public static float Bound(float value, float min, float max)
         {
-            if (value < min)
-            {
-                return min;
-            }
-            if (value > max)
-            {
-                return max;
-            }
-            return value;
+            return MathHelper.Clamp(value, min, max);
         }
 
         /// <summary>
