@@ -189,7 +189,8 @@ namespace DotDash
         public virtual void Draw(GameTime gameTime) { }
 
         /// <summary>
-        /// What the ScreenManager calls: position is the top left of a menu's entry column.
+        /// What the ScreenManager calls: position is the top left of the safe area, from
+        /// which a menu pushes its entry column down itself.
         /// MenuScreen overrides it and calls base.Draw(gameTime), so this must never lead back here.
         /// </summary>
         public virtual void Draw(GameTime gameTime, Vector2 position)

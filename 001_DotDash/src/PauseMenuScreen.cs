@@ -11,6 +11,10 @@ namespace DotDash
     class PauseMenuScreen : MenuScreen
     {
         const string PAUSE_EFFECT = "PauseEffect";
+        /// <summary>
+        /// How far below the top of the screen the entry column starts, under the "Paused" title.
+        /// </summary>
+        const int MENU_TOP = 175;
 
         #region Initialization
 
@@ -69,6 +73,7 @@ namespace DotDash
         {
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
+            position = new Vector2(position.X, position.Y + MENU_TOP);
             base.Draw(gameTime, position);
         }
 

@@ -15,11 +15,6 @@ namespace DotDash
     {
         #region Fields
 
-        /// <summary>
-        /// Where a menu's entry column starts, below the title, inside the safe area.
-        /// </summary>
-        const int MENU_TOP = 175;
-
         List<GameScreen> screens = new List<GameScreen>();
         List<GameScreen> screensToUpdate = new List<GameScreen>();
 
@@ -134,7 +129,7 @@ namespace DotDash
 
         public override void Draw(GameTime gameTime)
         {
-            Vector2 menuPosition = new Vector2(SafeEdge.LEFT, SafeEdge.TOP + MENU_TOP);
+            Vector2 menuPosition = new Vector2(SafeEdge.LEFT, SafeEdge.TOP);
 
             foreach (GameScreen screen in screens.ToArray())
             {

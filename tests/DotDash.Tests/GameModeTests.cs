@@ -114,6 +114,9 @@ namespace DotDash.Tests
                 PauseMenuScreen pause = Assert.IsType<PauseMenuScreen>(g.Top);
                 g.Frames(1);
                 Assert.False(hunt.IsActive);
+                // MenuScreen draws the title centred on y 80 at scale 1.25
+                float titleBottom = 80 + g.Manager.GameFont.MeasureString("Paused").Y * 1.25f / 2;
+                Assert.True(TestGame.EntryColumn(pause).Top > titleBottom, "entries under the title");
 
                 Input.Press(pause, Keys.Enter);            // Resume Game
                 g.RunUntil(() => g.Top == hunt, 90, "back in the game");
@@ -170,6 +173,10 @@ namespace DotDash.Tests
                 g.RunUntil(() => g.Top is GameOverScreen, 90, "game over");
                 Assert.Equal("Guest", HighScoreScreen.MarathonHuntNames[0]);
                 Assert.Equal(4321, HighScoreScreen.MarathonHuntScores[0]);
+                g.Frames(1);
+                // the first results line, "Final Score", is centred on the safe area's middle
+                float resultsTop = SafeEdge.SAFE_EDGE_RECT.Center.Y - g.Manager.GameFont.MeasureString("Final Score: ").Y / 2;
+                Assert.True(TestGame.EntryColumn((GameOverScreen)g.Top).Bottom <= resultsTop, "Retry and Exit above the results");
 
                 Input.Press(g.Top, Buttons.B);
                 g.RunUntil(() => g.Top is MainMenuScreen, 120, "main menu");

@@ -191,6 +191,15 @@ namespace DotDash.Tests
             return screen;
         }
 
+        /// <summary>The y range a menu's entries were drawn in at its last Draw.</summary>
+        public static (float Top, float Bottom) EntryColumn(MenuScreen menu)
+        {
+            var entries = (System.Collections.Generic.IList<MenuEntry>)typeof(MenuScreen)
+                .GetProperty("MenuEntries", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(menu);
+            float half = menu.ScreenManager.GameFont.LineSpacing / 2f;   // entries are drawn centred on their line
+            return (entries.First().Position.Y - half, entries.Last().Position.Y + half);
+        }
+
         /// <summary>Draws the screen once with a frame of the given seconds (for its clocks).</summary>
         public void DrawLong(GameScreen screen, double seconds)
         {
