@@ -12,11 +12,7 @@ namespace ProjectMercury.Modifiers
         // Initial at age 0, middle at middlePosition, final at age 1, linear between
         internal static float Interpolate(float initial, float middle, float middlePosition, float final, float age)
         {
-            if (age < middlePosition)
-                return MathHelper.Lerp(initial, middle, age / middlePosition);
-            if (middlePosition >= 1f)
-                return middle;
-            return MathHelper.Lerp(middle, final, (age - middlePosition) / (1f - middlePosition));
+            return Interpolate(new Vector3(initial), new Vector3(middle), middlePosition, new Vector3(final), age).X;
         }
 
         internal static Vector3 Interpolate(Vector3 initial, Vector3 middle, float middlePosition, Vector3 final, float age)
