@@ -200,9 +200,9 @@ namespace DotDash
             }
             m_IsCapturing = false;
 
-            float threshold = MathHelper.Clamp(m_Settings.BloomThreshold, 0, 1);
-            float bloomIntensity = Math.Max(m_Settings.BloomIntensity, 0);
-            float baseIntensity = MathHelper.Clamp(m_Settings.BaseIntensity, 0, 1);
+            float threshold = m_Settings.BloomThreshold;
+            float bloomIntensity = m_Settings.BloomIntensity;
+            float baseIntensity = m_Settings.BaseIntensity;
 
             // Bright parts: half-size copy, minus the threshold, stretched back to 0 to 1.
             GraphicsDevice.SetRenderTarget(m_HalfRenderTarget);
@@ -231,7 +231,7 @@ namespace DotDash
             GraphicsDevice.SetRenderTarget(m_QuarterRenderTarget1);
             DrawStretched(m_HalfRenderTarget, BlendState.Opaque, Color.White);
 
-            float deviation = Math.Max(m_Settings.BlurAmount, 0) / 2;
+            float deviation = m_Settings.BlurAmount / 2;
             Blur(m_QuarterRenderTarget1, m_QuarterRenderTarget2, Vector2.UnitX, deviation);
             Blur(m_QuarterRenderTarget2, m_QuarterRenderTarget1, Vector2.UnitY, deviation);
 
@@ -276,7 +276,7 @@ namespace DotDash
             GraphicsDevice.Clear(Color.Black);
 
             int samplesEachSide = (int)Math.Ceiling(2 * pDeviation / MAX_BLUR_STEP);
-            float step = samplesEachSide > 0 ? 2 * pDeviation / samplesEachSide : 0;
+            float step = 2 * pDeviation / samplesEachSide;
 
             float total = 0;
             for (int i = -samplesEachSide; i <= samplesEachSide; i++)
@@ -298,10 +298,6 @@ namespace DotDash
         /// </summary>
         private static float Gaussian(float pDistance, float pDeviation)
         {
-            if (pDeviation <= 0)
-            {
-                return 1;
-            }
             return (float)Math.Exp(-(pDistance * pDistance) / (2 * pDeviation * pDeviation));
         }
 

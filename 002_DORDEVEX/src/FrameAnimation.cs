@@ -1,8 +1,8 @@
 /*
  * Steps through one row of equally sized frames on a sprite sheet. The frames lie side by side,
- * left to right, starting at (x, y), and each one is shown for FrameLength seconds. Each time the
- * last frame gives way to the first again, PlayCount goes up by one; a Sprite that holds a
- * NextAnimation name switches to that animation as soon as PlayCount is above zero. Sprite also
+ * left to right, starting at (x, y), and each one is shown for the frame length in seconds. Each
+ * time the last frame gives way to the first again, PlayCount goes up by one; a Sprite that holds
+ * a NextAnimation name switches to that animation as soon as PlayCount is above zero. Sprite also
  * sets CurrentFrame and PlayCount back to 0 whenever it makes this the current animation.
  */
 using Microsoft.Xna.Framework;
@@ -39,7 +39,7 @@ namespace DORDEVEX
             get { return m_CurrentFrame; }
             set
             {
-                m_CurrentFrame = (int)MathHelper.Clamp(value, 0, m_FrameCount - 1);
+                m_CurrentFrame = value;
                 m_FrameTimer = 0;
             }
         }
@@ -51,15 +51,6 @@ namespace DORDEVEX
         {
             get { return m_PlayCount; }
             set { m_PlayCount = value; }
-        }
-
-        /// <summary>
-        /// Seconds each frame is shown.
-        /// </summary>
-        public float FrameLength
-        {
-            get { return m_FrameLength; }
-            set { m_FrameLength = value; }
         }
 
         /// <summary>
@@ -100,7 +91,7 @@ namespace DORDEVEX
         public FrameAnimation(int pX, int pY, int pWidth, int pHeight, int pFrames, float pFrameLength, string pNextAnimation)
         {
             m_FirstFrame = new Rectangle(pX, pY, pWidth, pHeight);
-            m_FrameCount = pFrames < 1 ? 1 : pFrames;
+            m_FrameCount = pFrames;
             m_FrameLength = pFrameLength;
             m_NextAnimation = pNextAnimation;
             m_CurrentFrame = 0;
@@ -113,15 +104,13 @@ namespace DORDEVEX
         #region Update
 
         /// <summary>
-        /// Adds the frame's elapsed seconds and moves on one frame each time FrameLength has
+        /// Adds the frame's elapsed seconds and moves on one frame each time the frame length has
         /// passed, wrapping to the first frame (and counting a play) after the last.
         /// </summary>
         public void Update(GameTime gameTime)
         {
             m_FrameTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-            // A frame length of zero or less would never use up the timer, so such an animation
-            // moves on one frame per update instead.
             while (m_FrameTimer >= m_FrameLength)
             {
                 m_CurrentFrame++;
@@ -130,12 +119,6 @@ namespace DORDEVEX
                 {
                     m_CurrentFrame = 0;
                     m_PlayCount++;
-                }
-
-                if (m_FrameLength <= 0)
-                {
-                    m_FrameTimer = 0;
-                    break;
                 }
 
                 m_FrameTimer -= m_FrameLength;

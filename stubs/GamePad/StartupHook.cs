@@ -225,45 +225,13 @@ public static unsafe class StartupHook
     }
 
     /// <summary>
-    /// The SDL library already loaded in this process (dlopen with RTLD_NOLOAD loads nothing,
-    /// it only finds the library by its name or path), trying the places MonoGame loads it from.
-    /// Where dlopen cannot be called, NativeLibrary loads the same file MonoGame would.
+    /// The SDL library MonoGame has loaded in this process (dlopen with RTLD_NOLOAD loads
+    /// nothing, it only finds the library by the path MonoGame loads it from).
     /// </summary>
     private static IntPtr FindSdl()
     {
-        string folder = AppContext.BaseDirectory;
         string rid = RuntimeInformation.ProcessArchitecture == Architecture.Arm64 ? "linux-arm64" : "linux-x64";
-        string[] candidates = new string[]
-        {
-            Path.Combine(folder, "x64", SdlLibrary),
-            Path.Combine(folder, "runtimes", rid, "native", SdlLibrary),
-            Path.Combine(folder, SdlLibrary),
-            SdlLibrary
-        };
-        try
-        {
-            foreach (string candidate in candidates)
-            {
-                IntPtr handle = DlOpen(candidate, RTLD_LAZY | RTLD_NOLOAD);
-                if (handle != IntPtr.Zero)
-                {
-                    return handle;
-                }
-            }
-            return IntPtr.Zero;
-        }
-        catch (DllNotFoundException)
-        {
-            foreach (string candidate in candidates)
-            {
-                IntPtr handle;
-                if (NativeLibrary.TryLoad(candidate, out handle))
-                {
-                    return handle;
-                }
-            }
-            return IntPtr.Zero;
-        }
+        return DlOpen(Path.Combine(AppContext.BaseDirectory, "runtimes", rid, "native", SdlLibrary), RTLD_LAZY | RTLD_NOLOAD);
     }
 
     private static void LoadFunctions(IntPtr library)

@@ -73,7 +73,7 @@ namespace ProjectMercury.Emitters
         // Allocates the particle buffer and forgets any live particles
         public void Initialise()
         {
-            Particles = new Particle[Math.Max(Budget, 0)];
+            Particles = new Particle[Budget];
             activeCount = 0;
             triggered = false;
         }
@@ -88,9 +88,6 @@ namespace ProjectMercury.Emitters
         // than MinimumTriggerPeriod after the last release
         public void Trigger(Vector2 position)
         {
-            if (Particles == null)
-                Initialise();
-
             if (triggered && clock - lastTriggerTime < MinimumTriggerPeriod)
                 return;
             triggered = true;
@@ -132,7 +129,7 @@ namespace ProjectMercury.Emitters
             int i = 0;
             while (i < activeCount)
             {
-                Particles[i].Age += Term > 0f ? elapsedSeconds / Term : 1f;
+                Particles[i].Age += elapsedSeconds / Term;
                 if (Particles[i].Age >= 1f)
                 {
                     // Expired: move the last live particle into its place
@@ -140,10 +137,8 @@ namespace ProjectMercury.Emitters
                     continue;
                 }
 
-                if (Modifiers != null)
-                    foreach (Modifier modifier in Modifiers)
-                        if (modifier != null)
-                            modifier.Process(elapsedSeconds, ref Particles[i]);
+                foreach (Modifier modifier in Modifiers)
+                    modifier.Process(elapsedSeconds, ref Particles[i]);
 
                 Particles[i].Position += Particles[i].Velocity * elapsedSeconds;
                 i++;

@@ -39,7 +39,7 @@ namespace ProjectMercury.Modifiers
         {
             Vector2 toCentre = Position - particle.Position;
             float distance = toCentre.Length();
-            if (distance > Radius || distance <= InnerRadius || distance <= 0f)
+            if (distance > Radius || distance <= InnerRadius)
                 return;
 
             particle.Velocity += toCentre / distance * Strength * elapsedSeconds;

@@ -1,7 +1,6 @@
 // Stand-in for the ProjectMercury particle engine (not served by any package registry):
 // draws particles with a SpriteBatch of its own, one batch per emitter so that
 // each emitter gets its blend mode.
-using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -17,8 +16,6 @@ namespace ProjectMercury.Renderers
 
         public override void LoadContent(ContentManager content)
         {
-            if (GraphicsDeviceService == null)
-                throw new InvalidOperationException("Set GraphicsDeviceService before calling LoadContent.");
             spriteBatch = new SpriteBatch(GraphicsDeviceService.GraphicsDevice);
         }
 
