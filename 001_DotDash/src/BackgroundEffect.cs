@@ -41,13 +41,13 @@ namespace DotDash
 
         public void Draw(SpriteBatch spriteBatch)
         {
-            spriteBatch.Draw(m_Texture, m_Position, m_Source, m_Colour, m_Rotation, new Vector2(m_Texture.Width * .5f, m_Texture.Height * .5f), m_Scale, SpriteEffects.None, .12f);
+            spriteBatch.Draw(m_Texture, m_Position, m_Source, m_Colour, m_Rotation, new Vector2(m_Source.Width * .5f, m_Source.Height * .5f), m_Scale, SpriteEffects.None, .12f);
         }
 
 
         public void Draw(SpriteBatch spriteBatch, Vector2 position)
         {
-            spriteBatch.Draw(m_Texture, m_Position + position, m_Source, m_Colour, m_Rotation, new Vector2(m_Texture.Width * .5f, m_Texture.Height * .5f), m_Scale, SpriteEffects.None, .12f);
+            spriteBatch.Draw(m_Texture, m_Position + position, m_Source, m_Colour, m_Rotation, new Vector2(m_Source.Width * .5f, m_Source.Height * .5f), m_Scale, SpriteEffects.None, .12f);
         }
 
         /// <summary>
@@ -89,23 +89,23 @@ namespace DotDash
 
         void GetScale()
         {
-            Random rand = new Random(DateTime.Now.Millisecond);
+            Random rand = UtilitiesClass.random;
             // The scale falls in the range [0.5, 1.5).
             m_Scale = (float)rand.NextDouble() + MINSCALE;
         }
 
         void GetSpeed()
         {
-            Random rand = new Random(DateTime.Now.Millisecond);
+            Random rand = UtilitiesClass.random;
             // The speed is a whole number from 1 to 9 because Next excludes its upper bound. It is
             // in pixels per second, since MoveStar multiplies it by elapsed seconds.
             m_Speed = rand.Next(1, 10);
         }
 
         /// <summary>
-        /// A position beyond the bounds is moved to the opposite side. The margin is one texture
-        /// horizontally and two textures vertically. This runs before the move, so a star can be
-        /// drawn one frame past the edge.
+        /// A position beyond the bounds is moved to the opposite side. The margin, on each side, is
+        /// one texture horizontally and two textures vertically. This runs before the move, so a
+        /// star can be drawn one frame past the edge.
         /// </summary>
         void WrapAround()
         {
@@ -113,7 +113,7 @@ namespace DotDash
             {
                 m_Position.X = m_Bounds.Width + m_Texture.Width;
             }
-            else if (m_Position.X > m_Bounds.Width)
+            else if (m_Position.X > m_Bounds.Width + m_Texture.Width)
             {
                 m_Position.X = m_Bounds.X - m_Texture.Width;
             }
@@ -122,7 +122,7 @@ namespace DotDash
             {
                 m_Position.Y = m_Bounds.Height + m_Texture.Height * 2;
             }
-            else if (m_Position.Y > m_Bounds.Height)
+            else if (m_Position.Y > m_Bounds.Height + m_Texture.Height * 2)
             {
                 m_Position.Y = m_Bounds.Y - m_Texture.Height * 2;
             }

@@ -238,7 +238,7 @@ namespace DotDash
         {
             spriteTexture = pTexture;
             spriteCenter = new Vector2(spriteTexture.Width * .5f, spriteTexture.Height * .5f);
-            spriteStartPosition = pStartPosition;
+            spritePosition = spriteStartPosition = pStartPosition;
             spriteCollisionBox = new Rectangle((int)spritePosition.X, (int)spritePosition.Y, spriteTexture.Width, spriteTexture.Height);
             spriteTint = Color.White;
             spriteLayer = 0;
@@ -392,7 +392,7 @@ namespace DotDash
         {
             spriteTexture = pTexture;
             spriteCenter = new Vector2(spriteTexture.Width * .5f, spriteTexture.Height * .5f);
-            spriteStartPosition = pStartPosition;
+            spritePosition = spriteStartPosition = pStartPosition;
             spriteCollisionBox = new Rectangle((int)spritePosition.X, (int)spritePosition.Y, spriteTexture.Width, spriteTexture.Height);
             spriteTint = Color.White;
             spriteLayer = 0;
@@ -403,6 +403,8 @@ namespace DotDash
             spriteIsAlive = true;
             spriteIsVisible = true;
             spriteTag = ObjectTagType.NON_PASSABLE;
+            // A reset may name an animation the sprite already has: it is built again.
+            spriteFrameAnimations.Remove(pAnimationName);
             this.AddAnimation(pAnimationName, pFrameX, pFrameY, pFrameWidth, pFrameHeight, pFrames, pFrameLegth);
             this.CurrentAnimation = pAnimationName;
  

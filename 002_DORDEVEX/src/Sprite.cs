@@ -238,7 +238,7 @@ namespace DORDEVEX
             spriteTexture = pTexture;
             spriteCenter = new Vector2(spriteTexture.Width * 0.5f, spriteTexture.Height * 0.5f); 
 
-            spriteStartPosition = pStartPosition;
+            spritePosition = spriteStartPosition = pStartPosition;
             spriteCollisionBox = new Rectangle((int)spritePosition.X, (int)spritePosition.Y, spriteTexture.Width, spriteTexture.Height);
             spriteTint = Color.White;
             spriteLayer = 0;
@@ -258,7 +258,7 @@ namespace DORDEVEX
             spriteTexture = pTexture;
             spriteCenter = new Vector2(spriteTexture.Width * 0.5f, spriteTexture.Height * 0.5f);
 
-            spriteStartPosition = pStartPosition;
+            spritePosition = spriteStartPosition = pStartPosition;
             spriteCollisionBox = new Rectangle((int)spritePosition.X, (int)spritePosition.Y, spriteTexture.Width, spriteTexture.Height);
             spriteTint = Color.White;
             spriteLayer = 0;
@@ -307,7 +307,7 @@ namespace DORDEVEX
         {
             if (IsAlive && IsVisible)
             {
-                pSpriteBatch.Draw(spriteTexture, spriteStartPosition, CurrentFrameAnimation.FrameRectangle, spriteTint, spriteRotation, spriteCenter, spriteScale, SpriteEffects.None, spriteLayer);
+                pSpriteBatch.Draw(spriteTexture, spritePosition, CurrentFrameAnimation.FrameRectangle, spriteTint, spriteRotation, spriteCenter, spriteScale, SpriteEffects.None, spriteLayer);
             }
         }
 
@@ -315,7 +315,7 @@ namespace DORDEVEX
         {
             if (IsAlive && IsVisible)
             {
-                pSpriteBatch.Draw(spriteTexture, new Vector2(spriteStartPosition.X+pOffSet.X, spritePosition.Y + pOffSet.Y), CurrentFrameAnimation.FrameRectangle, spriteTint, spriteRotation, spriteCenter, spriteScale, SpriteEffects.None, spriteLayer);
+                pSpriteBatch.Draw(spriteTexture, new Vector2(spritePosition.X+pOffSet.X, spritePosition.Y + pOffSet.Y), CurrentFrameAnimation.FrameRectangle, spriteTint, spriteRotation, spriteCenter, spriteScale, SpriteEffects.None, spriteLayer);
             }
         }
 

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>The rules the jobs rest on: timers, random ranges, animation, camera, safe area, input, orbs.</summary>
+    /// <summary>The rules the jobs rest on: timers, random ranges, animation, sprites, stars, camera, safe area, input, orbs.</summary>
     public class RulesTests
     {
         static GameTime Step(double seconds) => new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(seconds));
@@ -68,6 +68,77 @@ namespace DotDash.Tests
                 sprite.Update(Step(0.1));
                 Assert.Equal("rest", sprite.CurrentAnimation);
                 Assert.Equal(0, sprite.CurrentFrameAnimation.PlayCount);
+            }
+        }
+
+        [Fact]
+        public void ASpriteStartsWhereItIsPlacedAndResetsWithTheAnimationItWasBuiltWith()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Texture2D texture = new Texture2D(g.Game.GraphicsDevice, 8, 8);
+                Sprite sprite = new Sprite(texture, new Vector2(100, 50), "spin", 0, 0, 4, 4, 2, 0.1f);
+                Assert.Equal(new Vector2(100, 50), sprite.Position);
+                Assert.Equal(100, sprite.CollisionBox.X);
+                sprite.ResetSprite(texture, new Vector2(7, 8), "spin", 0, 4, 4, 4, 2, 0.1f);
+                Assert.Equal(new Vector2(7, 8), sprite.Position);
+                Assert.Equal(new Rectangle(0, 4, 4, 4), sprite.CurrentFrameAnimation.FrameRectangle);
+            }
+        }
+
+        [Fact]
+        public void TheFrameworksSpriteStartsWhereItIsPlacedAndIsDrawnWhereItHasMoved()
+        {
+            using (TestGame g = new TestGame())
+            {
+                GraphicsDevice device = g.Game.GraphicsDevice;
+                Texture2D white = new Texture2D(device, 4, 4);
+                white.SetData(Enumerable.Repeat(Color.White, 16).ToArray());
+                DORDEVEX.Sprite sprite = new DORDEVEX.Sprite(white, new Vector2(10, 10));
+                Assert.Equal(new Vector2(10, 10), sprite.Position);
+                sprite.MoveBy(20, 0);
+
+                RenderTarget2D target = new RenderTarget2D(device, 64, 64);
+                device.SetRenderTarget(target);
+                device.Clear(Color.Black);
+                SpriteBatch batch = new SpriteBatch(device);
+                batch.Begin();
+                sprite.Draw(batch);                        // centred on (30, 10)
+                sprite.Draw(batch, new Vector2(0, 30));    // centred on (30, 40)
+                batch.End();
+                device.SetRenderTarget(null);
+                Color[] pixels = new Color[64 * 64];
+                target.GetData(pixels);
+                Assert.Equal(Color.White, pixels[10 * 64 + 30]);
+                Assert.Equal(Color.White, pixels[40 * 64 + 30]);
+                Assert.Equal(Color.Black, pixels[10 * 64 + 10]);
+                Assert.Equal(Color.Black, pixels[40 * 64 + 10]);
+            }
+        }
+
+        static T Field<T>(BackgroundEffect star, string name)
+        {
+            return (T)typeof(BackgroundEffect).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(star);
+        }
+
+        [Fact]
+        public void StarsBuiltTogetherDifferAndAStarLeavingTheScreenCrossesToTheFarSideOnce()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Texture2D texture = new Texture2D(g.Game.GraphicsDevice, 64, 32);
+                Rectangle screen = new Rectangle(0, 0, 1280, 720), frame = new Rectangle(0, 0, 32, 32);
+                BackgroundEffect[] stars = Enumerable.Range(0, 300).Select(_ => new BackgroundEffect(texture, new Vector2(1000, 360), screen, frame)).ToArray();
+                Assert.Equal(9, stars.Select(star => Field<float>(star, "m_Speed")).Distinct().Count());
+                Assert.True(stars.Select(star => Field<float>(star, "m_Scale")).Distinct().Count() > 100);
+
+                BackgroundEffect leaving = stars[0];           // right of the centre, so heading left
+                typeof(BackgroundEffect).GetField("m_Position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                    .SetValue(leaving, new Vector2(-65, 360));
+                leaving.Update(Step(1 / 60.0));
+                Assert.True(Field<Vector2>(leaving, "m_Position").X > 1280);
+                leaving.Update(Step(1 / 60.0));
+                Assert.True(Field<Vector2>(leaving, "m_Position").X > 1280, "moved back to the left");
             }
         }
 
