@@ -122,7 +122,7 @@ namespace DotDash
         public bool IsMoving
         {
             get { return m_Moving; }
-            set { m_Moving = true; }
+            set { m_Moving = value; }
         }
 
         #endregion
@@ -425,10 +425,10 @@ namespace DotDash
                     }
                   
                 }
-                else if (m_ChangeBackTimeNow > FADING_DELAY)
+                else if (m_ChangeBackTimeNow > FADING_DELAY && m_ChangeBackTimeNow - gameTime.ElapsedGameTime.TotalSeconds <= FADING_DELAY)
                 {
                
-                    // Play a sound effect when the player is about to turn white
+                    // Play a sound effect once, in the frame the player is about to turn white
                     Cue fadingSoundEffect = Audio.ZC2SoundBank.GetCue(FADING_EFFECT);
                     fadingSoundEffect.Play();
                 }

@@ -307,6 +307,27 @@ namespace DotDash.Tests
             }
         }
 
+        [Fact]
+        public void AColouredDotSoundsItsFadingWarningOnceBeforeItTurnsWhiteAgain()
+        {
+            using (TestGame g = new TestGame())
+            {
+                g.StartGame(new MarathonHuntScreen(), Globals.GameMode.MARATHON_HUNT);
+                Player dot = Player.PlayerList[0];
+                OrbOf(GameColour.GREEN).Position = DotPlace;
+                CollisionManager.Update(new GameTime());
+                Assert.Equal(GameColour.GREEN, dot.PlayerColour);
+
+                // Every cue played since the last engine update (none runs here).
+                var played = (System.Collections.Generic.List<Microsoft.Xna.Framework.Audio.Cue>)typeof(Microsoft.Xna.Framework.Audio.AudioEngine)
+                    .GetField("ActiveCues", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(Audio.ZC2AudioEngine);
+                played.Clear();
+                for (int i = 0; i < 5 * 60 - 2; i++)
+                    dot.Update(Frame(1 / 60.0));
+                Assert.Equal(1, played.Count(cue => cue.Name == "FadingEffect"));
+            }
+        }
+
         [Theory]
         [InlineData("MARATHON_HUNT", true)]
         [InlineData("MARATHON_HUNT", false)]
