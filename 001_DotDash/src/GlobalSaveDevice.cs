@@ -129,6 +129,8 @@ namespace DotDash
                 }
                 else if (SaveDevice.FileExists(CONTAINER_NAME, fileName_Options))
                 {
+                    try
+                    {
                     SaveDevice.Load(
                         CONTAINER_NAME,
                         fileName_Options,
@@ -140,6 +142,14 @@ namespace DotDash
                                 Audio.EffectsVolume = Single.Parse(reader.ReadLine());
                             }
                         });
+                    }
+                    catch
+                    {
+                        // A file that cannot be read gives the defaults, and the scores and
+                        // awards below still load.
+                        Audio.MusicVolume = 0.6f;
+                        Audio.EffectsVolume = 0.4f;
+                    }
                     AudioCategory category = Audio.ZC2AudioEngine.GetCategory(MUSIC);
                     category.SetVolume(Audio.MusicVolume);
 
@@ -189,6 +199,8 @@ namespace DotDash
                     // Zones
                     HighScoreScreen.ZonesScores = new int[10];
                     HighScoreScreen.ZonesNames = new string[10];
+                    try
+                    {
                     SaveDevice.Load(
                          CONTAINER_NAME,
                          fileName_HiScores,
@@ -210,6 +222,16 @@ namespace DotDash
                                  }
                              }
                          });
+                    }
+                    catch
+                    {
+                        // A file that cannot be read gives the default tables.
+                        for (int i = 0; i < 10; i++)
+                        {
+                            HighScoreScreen.MarathonHuntNames[i] = HighScoreScreen.TimeExtensionNames[i] = HighScoreScreen.ZonesNames[i] = "DORDEVEX";
+                            HighScoreScreen.MarathonHuntScores[i] = HighScoreScreen.TimeExtensionScores[i] = HighScoreScreen.ZonesScores[i] = 1000;
+                        }
+                    }
                     HighScoreScreen.MarathonHunt_TopScore = HighScoreScreen.MarathonHuntScores[0];
                     HighScoreScreen.TimeExtension_TopScore = HighScoreScreen.TimeExtensionScores[0];
                     HighScoreScreen.Zones_TopScore = HighScoreScreen.ZonesScores[0];

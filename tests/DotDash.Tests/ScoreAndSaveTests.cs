@@ -51,6 +51,28 @@ namespace DotDash.Tests
             }
         }
 
+        [Fact]
+        public void UnreadableOptionsAndScoresFilesGiveTheirDefaultsAndTheAwardsStillLoad()
+        {
+            using (TestGame g = new TestGame())
+            {
+                Directory.CreateDirectory(Path.Combine(g.SaveFolder, GlobalSaveDevice.CONTAINER_NAME));
+                File.WriteAllText(FileOf(g.SaveFolder, GlobalSaveDevice.fileName_Options), "loud\n");
+                File.WriteAllText(FileOf(g.SaveFolder, GlobalSaveDevice.fileName_HiScores), "Zed\n7000\n");   // cut short
+                HighScoreScreen.ZonesNames = null;
+                AwardsScreen.Achecivements = null;
+                Audio.LoadAudio();
+                GlobalSaveDevice.InitSaveData();
+
+                Assert.Equal(0.6f, Audio.MusicVolume);
+                Assert.Equal(0.4f, Audio.EffectsVolume);
+                Assert.Equal(Enumerable.Repeat(1000, 10), HighScoreScreen.MarathonHuntScores);
+                Assert.Equal(Enumerable.Repeat("DORDEVEX", 10), HighScoreScreen.ZonesNames);
+                Assert.Equal(1000, HighScoreScreen.MarathonHunt_TopScore);
+                Assert.Empty(Unlocked);
+            }
+        }
+
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
