@@ -25,9 +25,7 @@ namespace DotDash
 
         public static void LoadAudio()
         {
-            ZC2AudioEngine = null;
-            ZC2SoundBank = null;
-            ZC2WaveBank = null;
+            DisposeSound();
             // The engine is created first, because both bank constructors take it as an argument.
             ZC2AudioEngine = new AudioEngine("Content/Audio/ZC2_XACT.xgs");
             ZC2SoundBank = new SoundBank(ZC2AudioEngine, @"Content/Audio/DD1 Sound Bank.xsb");
@@ -40,11 +38,17 @@ namespace DotDash
         }
 
         /// <summary>
-        /// Only clears the three references, so any later GetCue or GetCategory call needs
-        /// LoadAudio to run again.
+        /// Disposes the engine and both banks and clears the three references, so any later GetCue
+        /// or GetCategory call needs LoadAudio to run again.
         /// </summary>
         public static void DisposeSound()
         {
+            if (ZC2AudioEngine != null)
+            {
+                ZC2SoundBank.Dispose();
+                ZC2WaveBank.Dispose();
+                ZC2AudioEngine.Dispose();
+            }
             ZC2AudioEngine = null;
             ZC2SoundBank = null;
             ZC2WaveBank = null;

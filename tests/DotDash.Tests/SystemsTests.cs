@@ -137,6 +137,11 @@ namespace DotDash.Tests
                     AssertPlaysIn(name, music, effects);
                 foreach (string name in EffectCues)
                     AssertPlaysIn(name, effects, music);
+
+                AudioEngine first = Audio.ZC2AudioEngine;
+                WaveBank firstWaves = Audio.ZC2WaveBank;
+                Audio.LoadAudio();                         // a game mode reloads the banks
+                Assert.True(first.IsDisposed && firstWaves.IsDisposed, "the replaced engine and banks are not released");
             }
         }
 
