@@ -230,7 +230,7 @@ namespace DotDash
                                     _tower.Position.Y - _tower.Center.Y < zoneCollision.Y ||
                                     _tower.Position.Y + _tower.Center.Y > zoneCollision.Y + zoneCollision.Height)
                                 {
-                                    break;
+                                    continue;
                                 }
 
                                 // Add score for level

@@ -366,6 +366,8 @@ namespace DotDash
                         m_EnemyCount += 2;
                         break;
                 }
+                // In Time's steps of 2 from 15 would pass the 60 enemies the screens make.
+                m_EnemyCount = System.Math.Min(m_EnemyCount, MAX_ENEMY);
             }
         }
         #endregion

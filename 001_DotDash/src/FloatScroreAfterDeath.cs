@@ -72,7 +72,7 @@ namespace DotDash
         {
             if (m_IsAlive)
             {
-                Vector2 m_StringWidth = pSpriteFont.MeasureString("+" + this.m_Score) / 2 * m_Scale;
+                Vector2 m_StringWidth = pSpriteFont.MeasureString(this.m_Score) / 2 * m_Scale;
                 Color color = Color.Gold;
                 if (m_Score.Contains("Multiplier") || m_Score.Contains("Combo"))
                     color = Color.Red;

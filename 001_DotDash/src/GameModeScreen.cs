@@ -280,6 +280,7 @@ namespace DotDash
 
         public override void UnloadContent()
         {
+            content.Unload();
         }
 
         #endregion
@@ -525,7 +526,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Navy.ToVector3(),
@@ -551,7 +552,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Red.ToVector3(),
@@ -577,7 +578,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Green.ToVector3(),
@@ -603,7 +604,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Yellow.ToVector3(),
@@ -635,7 +636,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Gray.ToVector3(),
@@ -661,7 +662,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Gray.ToVector3(),
@@ -687,7 +688,7 @@ namespace DotDash
                                         }
                                         foreach (Emitter e in circleFieldEffect)
                                         {
-                                            e.Modifiers[2] = new ColourInterpolatorModifier
+                                            e.Modifiers[1] = new ColourInterpolatorModifier
                                             {
                                                 InitialColour = Color.White.ToVector3(),
                                                 MiddleColour = Color.Gray.ToVector3(),

@@ -36,6 +36,7 @@ namespace DotDash
 
         Color screenColor;
         Texture2D resultsTextureBG;
+        ContentManager content;
 
         #endregion
 
@@ -48,7 +49,6 @@ namespace DotDash
         public GameOverScreen(ScreenManager screenManager, int Score, int maxLevel, int multiplier, int combo, PlayerIndex playerIndex) : base("ONE MORE GO?")
         {
 
-            ContentManager content = null;
             if (content == null)
             {
                 // A fresh ContentManager rooted at "Content" uses the game's services to load this
@@ -179,6 +179,11 @@ namespace DotDash
             Microsoft.Xna.Framework.Audio.Cue bgSong = Audio.ZC2SoundBank.GetCue(GAME_OVER);
             bgSong.Play();
 
+        }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
         }
 
         #endregion

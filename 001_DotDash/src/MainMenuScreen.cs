@@ -933,7 +933,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                                         {
                                           InitialColour = Color.White.ToVector3(),
                                           MiddleColour = Color.Navy.ToVector3(),
@@ -961,7 +961,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Red.ToVector3(),
@@ -989,7 +989,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Green.ToVector3(),
@@ -1016,7 +1016,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Yellow.ToVector3(),
@@ -1052,7 +1052,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Navy.ToVector3(),
@@ -1080,7 +1080,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Red.ToVector3(),
@@ -1108,7 +1108,7 @@ namespace DotDash
 
                     foreach (Emitter em in circleFieldEffect)
                     {
-                      em.Modifiers[2] = new ColourInterpolatorModifier()
+                      em.Modifiers[1] = new ColourInterpolatorModifier()
                       {
                         InitialColour = Color.White.ToVector3(),
                         MiddleColour = Color.Green.ToVector3(),

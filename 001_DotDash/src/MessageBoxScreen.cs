@@ -53,7 +53,7 @@ namespace DotDash
                 this.message = message;
             }
 
-            IsPopup = false;
+            IsPopup = true;
             
             TransitionOnTime = TimeSpan.FromSeconds(0.2);
             TransitionOffTime = TimeSpan.FromSeconds(0.2);

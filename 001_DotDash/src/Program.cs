@@ -14,9 +14,10 @@ namespace DotDash
                     game.Run();
                 }
             }
-            catch (Exception)
+            catch (Exception e)
             {
-
+                Console.Error.WriteLine(e);
+                Environment.ExitCode = 1;
             }
         }
     }

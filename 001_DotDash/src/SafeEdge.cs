@@ -120,11 +120,10 @@ namespace DotDash
             SafeEdgeBGPosition[2] = new Vector2(DefaultSafeEdgeRect.Width / 2, SafeEdgeRect.Y);
             SafeEdgeBGPosition[3] = new Vector2(DefaultSafeEdgeRect.Width / 2, SafeEdgeRect.Height - SafeEdgeArrows[3].Height);
 
-            // Edges are read back from the arrow positions. RIGHT equals SafeEdgeRect.Width minus
-            // the right arrow's width plus the left arrow's width, and BOTTOM equals
-            // SafeEdgeRect.Height.
+            // Edges are read back from the arrow positions. RIGHT equals SafeEdgeRect.Width and
+            // BOTTOM equals SafeEdgeRect.Height.
             LEFT = (int)(SafeEdgeBGPosition[0].X);
-            RIGHT = (int)(SafeEdgeBGPosition[1].X + SafeEdgeArrows[0].Width);
+            RIGHT = (int)(SafeEdgeBGPosition[1].X + SafeEdgeArrows[1].Width);
             TOP = (int)(SafeEdgeBGPosition[2].Y);
             BOTTOM = (int)(SafeEdgeBGPosition[3].Y + SafeEdgeArrows[3].Height);
         }
