@@ -116,9 +116,14 @@ namespace DotDash.Tests
             }
         }
 
+        static System.Reflection.FieldInfo StarField(string name)
+        {
+            return typeof(BackgroundEffect).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        }
+
         static T Field<T>(BackgroundEffect star, string name)
         {
-            return (T)typeof(BackgroundEffect).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(star);
+            return (T)StarField(name).GetValue(star);
         }
 
         [Fact]
@@ -133,8 +138,7 @@ namespace DotDash.Tests
                 Assert.True(stars.Select(star => Field<float>(star, "m_Scale")).Distinct().Count() > 100);
 
                 BackgroundEffect leaving = stars[0];           // right of the centre, so heading left
-                typeof(BackgroundEffect).GetField("m_Position", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                    .SetValue(leaving, new Vector2(-65, 360));
+                StarField("m_Position").SetValue(leaving, new Vector2(-65, 360));
                 leaving.Update(Step(1 / 60.0));
                 Assert.True(Field<Vector2>(leaving, "m_Position").X > 1280);
                 leaving.Update(Step(1 / 60.0));
