@@ -5,7 +5,7 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>Jobs 9 to 13 and 17, and the rules of play: collisions, orbs, pause, game over.</summary>
+    /// <summary>The three game modes and the awards won in play, and the rules of play: collisions, orbs, pause, game over.</summary>
     public class GameModeTests
     {
         /// <summary>The dot's place in the world: the centre of the camera's view.</summary>
@@ -32,7 +32,6 @@ namespace DotDash.Tests
             return orb;
         }
 
-        // Job 9
         [Fact]
         public void MarathonHuntCountsDownThenTheStickMovesTheDotAmongFourColoursAndLevelsRise()
         {
@@ -56,7 +55,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 10
         [Fact]
         public void InTimeClockRunsOutIntoGameOverAndABlackOrbAddsFiveSeconds()
         {
@@ -80,7 +78,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 11
         [Fact]
         public void ZonesScoreOnlyWhileTheDotIsInsideTheZoneAndTheZoneMovesOn()
         {
@@ -103,7 +100,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 12
         [Fact]
         public void EscapePausesTheGameAndResumeGoesBackToIt()
         {
@@ -160,7 +156,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 13
         [Fact]
         public void DeathEndsTheGameRecordsTheScoreAsGuestAndBGoesToTheMainMenu()
         {
@@ -184,7 +179,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 17
         [Fact]
         public void AComboMilestoneUnlocksItsAwardOnceAndThePopUpShowsInGame()
         {

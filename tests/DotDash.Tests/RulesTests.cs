@@ -9,7 +9,7 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>The rules the jobs rest on: timers, random ranges, animation, sprites, stars, camera, safe area, input, orbs.</summary>
+    /// <summary>The rules the game rests on: timers, random ranges, animation, sprites, stars, camera, safe area, input, orbs.</summary>
     public class RulesTests
     {
         static GameTime Step(double seconds) => new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(seconds));

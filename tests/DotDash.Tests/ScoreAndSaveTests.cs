@@ -8,12 +8,11 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>Job 16 and the rules of the high-score tables, the saves and the awards.</summary>
+    /// <summary>Saving and loading, and the rules of the high-score tables and the awards.</summary>
     public class ScoreAndSaveTests
     {
         static string FileOf(string folder, string name) => Path.Combine(folder, GlobalSaveDevice.CONTAINER_NAME, name);
 
-        // Job 16
         [Fact]
         public void OptionsScoresAndAwardsSavedInOneRunAreReadBackOnTheNextStart()
         {

@@ -8,12 +8,11 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>Jobs 1 to 8, 14 and 15: from the start through the menus.</summary>
+    /// <summary>From the start through the menus, the high scores and the store.</summary>
     public class StartAndMenuTests
     {
         static bool IsRed(Color c) => c.R > 150 && c.G < 90 && c.B < 90;
 
-        // Job 1
         [Fact]
         public void StartShowsTheLogoForThreeSecondsThenTheTitleOverTheMenuBackground()
         {
@@ -31,7 +30,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 2
         [Fact]
         public void TitleStickGrowsTheSafeAreaAndAPadsAPicksThePlayerLoadsTheSaveDataAndOpensTheMenu()
         {
@@ -61,7 +59,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 3
         [Fact]
         public void MainMenuShowsDemoOnlyInTrialAndEscapeGoesBackToTheTitle()
         {
@@ -83,7 +80,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 4
         [Fact]
         public void CreditsPortalOpensTheCreditsAndBGoesBackToTheMainMenu()
         {
@@ -97,7 +93,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 5
         [Fact]
         public void OptionsPortalMovesTheVolumesAndPadBSavesThemAndLeaves()
         {
@@ -118,7 +113,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 6
         [Fact]
         public void AwardsFromOptionsShowTheUnlockedAwardsOnTwoPagesAndBGoesBackToOptions()
         {
@@ -151,7 +145,6 @@ namespace DotDash.Tests
             return c.R > c.G ? 1 : c.G > c.R ? 2 : 0;
         }
 
-        // Job 7
         [Fact]
         public void ControlsFromOptionsAndBackToOptions()
         {
@@ -166,7 +159,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 8
         [Fact]
         public void GameModesInTrialOpenOnlyMarathonHuntThroughTheLoadingScreen()
         {
@@ -216,7 +208,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 14
         [Fact]
         public void PaidHighScorePortalOpensTheTablesAndBGoesBackToTheMainMenu()
         {
@@ -231,7 +222,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 15
         [Fact]
         public void TrialHighScorePortalIsTheStoreItRefusesAGuestAndTheGameStaysTrial()
         {

@@ -10,10 +10,9 @@ using Xunit;
 
 namespace DotDash.Tests
 {
-    /// <summary>Jobs 18 to 21: rumble, bloom, sound and particles.</summary>
+    /// <summary>Rumble, bloom, sound and particles.</summary>
     public class SystemsTests
     {
-        // Job 18
         [Fact]
         public void RumbleVibratesThePadForItsTimeThenStops()
         {
@@ -80,7 +79,6 @@ namespace DotDash.Tests
 
         static readonly Rectangle Centre = new Rectangle(620, 340, 40, 40);
 
-        // Job 19
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -120,7 +118,6 @@ namespace DotDash.Tests
             "PauseEffect"
         };
 
-        // Job 20
         [Fact]
         public void EveryCueTheGameNamesPlaysFromTheBanksInTheCategoryThatSetsItsVolume()
         {
@@ -174,7 +171,6 @@ namespace DotDash.Tests
             }
         }
 
-        // Job 21
         [Fact]
         public void MainMenuStarTrailAndPortalGlowReleaseAndDrawParticles()
         {
