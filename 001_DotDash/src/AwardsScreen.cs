@@ -57,7 +57,7 @@ namespace DotDash
         /// <summary>
         /// Current page. It starts at AWARDS1 because that is the enum's zero value.
         /// </summary>
-        AwardType hType;
+        AwardType page;
 
         /// <summary>
         /// Pop-up animation state shared by every caller of DrawAcheivement. The scale grows while
@@ -148,7 +148,7 @@ namespace DotDash
                 // Fixed nudges applied to every award icon: 20 pixels right and 15 pixels up.
                 aOffsetX = 20;
                 aOffsetY = -15;
-            if (hType == AwardType.AWARDS1)
+            if (page == AwardType.AWARDS1)
             {
                 sp.Draw(backgroundTexture, new Rectangle(SafeEdge.LEFT, SafeEdge.TOP, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height), Color.White);
 
@@ -163,7 +163,7 @@ namespace DotDash
                     }
                 }
             }
-            else if (hType == AwardType.AWARDS2)
+            else if (page == AwardType.AWARDS2)
             {
                 sp.Draw(backgroundTexture2, new Rectangle(SafeEdge.LEFT, SafeEdge.TOP, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height), Color.White);
 
@@ -223,15 +223,15 @@ namespace DotDash
             // which wraps to AWARDS2.
             if (input.IsMenuRight(ControllingPlayerOne))
             {
-                hType += 1;
-                if ((int)hType > 1)
-                    hType = AwardType.AWARDS1;
+                page += 1;
+                if ((int)page > 1)
+                    page = AwardType.AWARDS1;
             }
             else if (input.IsMenuLeft(ControllingPlayerOne))
             {
-                hType -= 1;
-                if ((int)hType < 0)
-                    hType = AwardType.AWARDS2;
+                page -= 1;
+                if ((int)page < 0)
+                    page = AwardType.AWARDS2;
             }
             // Always true, and HandleInput ignores the result.
             return true;
@@ -411,36 +411,36 @@ namespace DotDash
         /// the caller's timer with AWARD_DELAY and leaves the pop-up hold timer alone. InTheZone
         /// and InTime follow the same pattern for slots 8 and 9.
         /// </summary>
-        public static void Hunter( GameTime timerSystem, ref float awardTimeNow  )
+        public static void Hunter( GameTime gameTime, ref float awardTimeNow  )
         {
             if(Guide.IsTrialMode)//no awards in the trial
                 return;
 
-            if ( !Achecivements[7] && UtilitiesClass.DelayTimer(timerSystem, ref awardTimeNow, AWARD_DELAY, true) )
+            if ( !Achecivements[7] && UtilitiesClass.DelayTimer(gameTime, ref awardTimeNow, AWARD_DELAY, true) )
             {
                 Achecivements[7] = true;
                 AchievmentList.Add("");
             }
         }
 
-        public static void InTheZone( GameTime timerSystem, ref float awardTimeNow )
+        public static void InTheZone( GameTime gameTime, ref float awardTimeNow )
         {
             if(Guide.IsTrialMode)//no awards in the trial
                 return;
 
-            if ( !Achecivements[8] && UtilitiesClass.DelayTimer(timerSystem, ref awardTimeNow, AWARD_DELAY, true) )
+            if ( !Achecivements[8] && UtilitiesClass.DelayTimer(gameTime, ref awardTimeNow, AWARD_DELAY, true) )
             {
                 Achecivements[8] = true;
                 AchievmentList.Add("");
             }
         }
 
-        public static void InTime( GameTime timerSystem, ref float awardTimeNow  )
+        public static void InTime( GameTime gameTime, ref float awardTimeNow  )
         {
             if(Guide.IsTrialMode)//no awards in the trial
                 return;
 
-            if ( !Achecivements[9] && UtilitiesClass.DelayTimer(timerSystem, ref awardTimeNow, AWARD_DELAY, true) )
+            if ( !Achecivements[9] && UtilitiesClass.DelayTimer(gameTime, ref awardTimeNow, AWARD_DELAY, true) )
             {
                 Achecivements[9] = true;
                 AchievmentList.Add("");

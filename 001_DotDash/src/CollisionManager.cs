@@ -39,35 +39,35 @@ namespace DotDash
         }
 
         /// <summary>
-        /// Check collision between all towers and enemies.
+        /// Check collision between all players and enemies.
         /// </summary>
        private static void PlayerVSEnemy()
         {
-            foreach (Player _tower in Player.PlayerList)
+            foreach (Player player in Player.PlayerList)
             {
-                if (_tower != null && _tower.IsAlive)
+                if (player != null && player.IsAlive)
                 {
-                    _tower.IsHit = false;
+                    player.IsHit = false;
                     foreach (Enemy _enemy in Enemy.EnemyList)
                     {
                         if (_enemy != null && _enemy.IsAlive)
                         {
-                            _tower.Position = new Vector2(
+                            player.Position = new Vector2(
                                 Camera2d.Position.X + 640f,
                                 Camera2d.Position.Y + 360f);
 
-                            Rectangle towerCollision = new Rectangle((int)(_tower.CollisionBox.X - _tower.Center.X),
-                                                                     (int)(_tower.CollisionBox.Y - _tower.Center.Y),
-                                                                     _tower.CollisionBox.Width,
-                                                                     _tower.CollisionBox.Height);
+                            Rectangle playerCollision = new Rectangle((int)(player.CollisionBox.X - player.Center.X),
+                                                                      (int)(player.CollisionBox.Y - player.Center.Y),
+                                                                      player.CollisionBox.Width,
+                                                                      player.CollisionBox.Height);
                             Rectangle enemyCollision = new Rectangle((int)(_enemy.CollisionBox.X - _enemy.Center.X * _enemy.Scale),
                                      (int)(_enemy.CollisionBox.Y - _enemy.Center.Y * _enemy.Scale),
                                      (int)(_enemy.CollisionBox.Width * _enemy.Scale),
                                      (int)(_enemy.CollisionBox.Height * _enemy.Scale));
 
-                            if (towerCollision.Intersects(enemyCollision))
+                            if (playerCollision.Intersects(enemyCollision))
                             {
-                                if (_tower.PlayerColour != _enemy.EnemyColour)
+                                if (player.PlayerColour != _enemy.EnemyColour)
                                 {
                                     // Add controller rumble
                                     DotDashGame.gameRumble.AddRumble(
@@ -75,8 +75,8 @@ namespace DotDash
                                         0.5f, 
                                         0.5f, 0.3f);
 
-                                    _tower.IsHit = true;
-                                    _tower.IsAlive = false;
+                                    player.IsHit = true;
+                                    player.IsAlive = false;
                                     Cue death = Audio.ZC2SoundBank.GetCue(DEATH_EFFECT);
                                     death.Play();
                                 }
@@ -88,26 +88,26 @@ namespace DotDash
                                     Camera2d.CameraShake = true;
                                     Cue collision = Audio.ZC2SoundBank.GetCue(PORTALEFFECT);
                                     collision.Play();
-                                    _tower.KillCount += 1;
-                                    _tower.KillCount2 += 1;
-                                    _tower.MultiplierTimeNow = 0.0f;
+                                    player.KillCount += 1;
+                                    player.KillCount2 += 1;
+                                    player.MultiplierTimeNow = 0.0f;
                                     int tempScore = (int)(50 * (_enemy.Scale * SCORE_BOOST)) * 
                                         MarathonHuntScreen.levelIDX;
-                                    _tower.PlayerScore += tempScore * _tower.Multiplier;
+                                    player.PlayerScore += tempScore * player.Multiplier;
                                     new FloatScroreAfterDeath(new Vector2(enemyCollision.X,
-                                        enemyCollision.Y) + _tower.Center / 2, 
-                                        (tempScore * _tower.Multiplier).ToString(), _tower.Height);
+                                        enemyCollision.Y) + player.Center / 2, 
+                                        (tempScore * player.Multiplier).ToString(), player.Height);
                                     _enemy.Reset();
                                 }
                                 if (Globals.Mode == Globals.GameMode.IN_TIME)
                                 {
-                                    InTimeScreen.TriggerCollision(_tower.PlayerColour, 
+                                    InTimeScreen.TriggerCollision(player.PlayerColour, 
                                         new Vector2(enemyCollision.X, enemyCollision.Y));
                                 }
                                 // Add score for level
                                 else if (Globals.Mode == Globals.GameMode.MARATHON_HUNT)
                                 {
-                                    MarathonHuntScreen.TriggerCollision(_tower.PlayerColour,
+                                    MarathonHuntScreen.TriggerCollision(player.PlayerColour,
                                         new Vector2(enemyCollision.X, enemyCollision.Y));
                                     CollisionBlocksCount++;
                                     AwardsScreen.BlocksWithCollision1(CollisionBlocksCount);
@@ -115,7 +115,7 @@ namespace DotDash
                                 }
                                 else if (Globals.Mode == Globals.GameMode.ZONES)
                                 {
-                                    ZonesScreen.TriggerCollision(_tower.PlayerColour,
+                                    ZonesScreen.TriggerCollision(player.PlayerColour,
                                         new Vector2(enemyCollision.X, enemyCollision.Y));
                                 }
                                 _enemy.Reset();
@@ -127,37 +127,37 @@ namespace DotDash
         }
 
         /// <summary>
-        /// Check collision between all towers and orbs.
+        /// Check collision between all players and orbs.
         /// </summary>
         private static void PlayerVSOrb()
         {
-            foreach (Player _tower in Player.PlayerList)
+            foreach (Player player in Player.PlayerList)
             {
-                if (_tower != null && _tower.IsAlive)
+                if (player != null && player.IsAlive)
                 {
                     foreach (Orb _orb in Orb.OrbList)
                     {
                         if (_orb != null && _orb.IsAvalaible)
                         {
-                            _tower.Position = new Vector2(
+                            player.Position = new Vector2(
                                 Camera2d.Position.X + 640f,
                                 Camera2d.Position.Y + 360f);
 
-                            Rectangle towerCollision = new Rectangle((int)(_tower.CollisionBox.X - _tower.Center.X),
-                                                                     (int)(_tower.CollisionBox.Y - _tower.Center.Y),
-                                                                     _tower.CollisionBox.Width,
-                                                                     _tower.CollisionBox.Height);
+                            Rectangle playerCollision = new Rectangle((int)(player.CollisionBox.X - player.Center.X),
+                                                                      (int)(player.CollisionBox.Y - player.Center.Y),
+                                                                      player.CollisionBox.Width,
+                                                                      player.CollisionBox.Height);
 
                             Rectangle orbCollision = new Rectangle((int)(_orb.CollisionBox.X - _orb.Center.X * _orb.Scale),
                                     (int)(_orb.CollisionBox.Y - _orb.Center.Y * _orb.Scale),
                                     (int)(_orb.CollisionBox.Width * _orb.Scale),
                                     (int)(_orb.CollisionBox.Height * _orb.Scale));
 
-                            if (towerCollision.Intersects(orbCollision))
+                            if (playerCollision.Intersects(orbCollision))
                             {
                                 if (_orb.OrbColour == GameColour.WHITE)
                                 {
-                                    _tower.BoostSpeed();
+                                    player.BoostSpeed();
                                     Cue boostEffect = Audio.ZC2SoundBank.GetCue(BOOST_EFFECT);
                                     boostEffect.Play();
                                 }
@@ -181,9 +181,9 @@ namespace DotDash
                                 {
                                     Cue elementEffect = Audio.ZC2SoundBank.GetCue(ELEMENT_EFFECT);
                                     elementEffect.Play();
-                                    _tower.PlayerColour = _orb.OrbColour;
-                                    _tower.ChangeColour();
-                                    _tower.ChangeBackTimer = 0.0f;
+                                    player.PlayerColour = _orb.OrbColour;
+                                    player.ChangeColour();
+                                    player.ChangeBackTimer = 0.0f;
                                 }
                                 _orb.Reset();
                                 DotDashGame.gameRumble.AddRumble(playerIndex, 0.2f, 0.2f, 0.2f);
@@ -196,46 +196,46 @@ namespace DotDash
         }
 
         /// <summary>
-        /// Check collision between all towers and zones.
+        /// Check collision between all players and zones.
         /// </summary>
         private static void PlayerVSZones()
         {
-            foreach (Player _tower in Player.PlayerList)
+            foreach (Player player in Player.PlayerList)
             {
-                if (_tower != null && _tower.IsAlive)
+                if (player != null && player.IsAlive)
                 {
-                    _tower.IsHit = false;
+                    player.IsHit = false;
                     foreach (Zone _zone in Zone.ZoneList)
                     {
                         if (_zone != null && _zone.IsAlive)
                         {
-                            _tower.Position = new Vector2(
+                            player.Position = new Vector2(
                                 Camera2d.Position.X + 640f,
                                 Camera2d.Position.Y + 360f);
 
-                            Rectangle towerCollision = new Rectangle((int)(_tower.CollisionBox.X - _tower.Center.X),
-                                                                     (int)(_tower.CollisionBox.Y - _tower.Center.Y),
-                                                                     _tower.CollisionBox.Width,
-                                                                     _tower.CollisionBox.Height);
+                            Rectangle playerCollision = new Rectangle((int)(player.CollisionBox.X - player.Center.X),
+                                                                      (int)(player.CollisionBox.Y - player.Center.Y),
+                                                                      player.CollisionBox.Width,
+                                                                      player.CollisionBox.Height);
 
                             Rectangle zoneCollision = new Rectangle((int)(_zone.CollisionBox.X - _zone.Center.X * _zone.Scale),
                                      (int)(_zone.CollisionBox.Y - _zone.Center.Y * _zone.Scale),
                                      (int)(_zone.CollisionBox.Width * _zone.Scale),
                                      (int)(_zone.CollisionBox.Height * _zone.Scale));
 
-                            if (towerCollision.Intersects(zoneCollision))
+                            if (playerCollision.Intersects(zoneCollision))
                             {
-                                if (_tower.Position.X - _tower.Center.X < zoneCollision.X ||
-                                    _tower.Position.X + _tower.Center.X > zoneCollision.X + zoneCollision.Width ||
-                                    _tower.Position.Y - _tower.Center.Y < zoneCollision.Y ||
-                                    _tower.Position.Y + _tower.Center.Y > zoneCollision.Y + zoneCollision.Height)
+                                if (player.Position.X - player.Center.X < zoneCollision.X ||
+                                    player.Position.X + player.Center.X > zoneCollision.X + zoneCollision.Width ||
+                                    player.Position.Y - player.Center.Y < zoneCollision.Y ||
+                                    player.Position.Y + player.Center.Y > zoneCollision.Y + zoneCollision.Height)
                                 {
                                     continue;
                                 }
 
                                 // Add score for level
                                 int tempScore = 51 * ZonesScreen.levelIDX;
-                                _tower.PlayerScore += tempScore;
+                                player.PlayerScore += tempScore;
                                 // Add controller rumble
                                 DotDashGame.gameRumble.AddRumble(playerIndex, 0.2f, 0.2f, 0.2f);
                                 Cue zoneEffect = Audio.ZC2SoundBank.GetCue(ZONE_EFFECT);

@@ -831,9 +831,9 @@ namespace DotDash
         throw new ArgumentNullException("input");
 
       // Look up inputs for the active player profile.
-      PlayerIndex? lai = ControllingPlayerOne;
+      PlayerIndex? controllingPlayer = ControllingPlayerOne;
 
-      if (lai.HasValue)
+      if (controllingPlayer.HasValue)
       {
         HandlePlayerInput(input, ControllingPlayerOne.Value);
       }

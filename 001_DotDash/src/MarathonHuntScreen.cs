@@ -198,16 +198,16 @@ namespace DotDash
         }
 
         //Update Game Logic
-        public override void Update(GameTime timerSystem, bool otherScreenHasFocus, bool coveredByOtherScreen)
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
         {
             //pass to Update (GameScreen)
-            base.Update(timerSystem, otherScreenHasFocus, false);
+            base.Update(gameTime, otherScreenHasFocus, false);
 
             //Update Audio
             Audio.ZC2AudioEngine.Update();
 
             //Timing 
-            float timeStep = (float)timerSystem.ElapsedGameTime.TotalSeconds;
+            float timeStep = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             //Update Game
             if (startGame)
@@ -220,7 +220,7 @@ namespace DotDash
                 if (IsActive)
                 {
                     //awards stuff
-                    AwardsScreen.Hunter(timerSystem, ref awardTimeNow);
+                    AwardsScreen.Hunter(gameTime, ref awardTimeNow);
                     
                     if (currentCue != null && currentCue.IsPaused)
                     {
@@ -229,28 +229,28 @@ namespace DotDash
 
                     foreach (var player in Player.PlayerList)
                     {
-                        player.Update(timerSystem);
+                        player.Update(gameTime);
                         Camera2d.BoundMovingCamera(player.MovePlayer(timeStep), player.Center, 1056, 1056);
                     }
                     for (int i = 0; i < Enemy.EnemyCount; i++)
                     {
-                        Enemy.EnemyList[i].Update(timerSystem);
+                        Enemy.EnemyList[i].Update(gameTime);
                     }
 
-                    IncreaseGameLevel(timerSystem, gameIncreaseAmount);
-                    ShowLevel(timerSystem);
-                    CollisionManager.Update(timerSystem);
+                    IncreaseGameLevel(gameTime, gameIncreaseAmount);
+                    ShowLevel(gameTime);
+                    CollisionManager.Update(gameTime);
                     
 
                     foreach (var orb in Orb.OrbList)
                     {
-                        orb.Update(timerSystem);
+                        orb.Update(gameTime);
                     }
                     foreach (var player in Player.PlayerList)
                     {
                         if (player.IsHit)
                         {
-                            DeathDelay(timerSystem, player);
+                            DeathDelay(gameTime, player);
                         }
                         if (player.Multiplier > maxMultiplier)
                             maxMultiplier = player.Multiplier;
@@ -261,7 +261,7 @@ namespace DotDash
                     }
 
                     //updates position of set of effects
-                    Camera2d.ResetMatrixEffect(timerSystem);
+                    Camera2d.ResetMatrixEffect(gameTime);
                     
                 }
                 else
@@ -284,7 +284,7 @@ namespace DotDash
             //Floating Score
             foreach (var floatScore in FloatScroreAfterDeath.FloatScoreList)
             {
-                floatScore.Update(timerSystem);
+                floatScore.Update(gameTime);
             }
 
             FloatScroreAfterDeath.CleanUp();

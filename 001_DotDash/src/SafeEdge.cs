@@ -64,9 +64,9 @@ namespace DotDash
             }
         }
 
-        public static void Update(TimerSystem pGameTime, PlayerIndex pPlayerIndex)
+        public static void Update(TimerSystem pTimerSystem, PlayerIndex pPlayerIndex)
         {
-            float deltaTime = (float)pGameTime.TimeStep;
+            float deltaTime = (float)pTimerSystem.TimeStep;
             CurrentKeyboardState = Keyboard.GetState();
             CurrentGamePadState = GamePad.GetState(pPlayerIndex);
 

@@ -12,7 +12,7 @@ namespace DotDash
     {
         #region Consts
 
-        public const int MAX_Zone = 1; // maximum number of enemy allowed in the game
+        public const int MAX_Zone = 1; // maximum number of zones allowed in the game
         const string WHITE = "White";
         const int FRAME_WIDTH = 128;
         const int FRAME_HEIGHT = 128;
@@ -26,7 +26,7 @@ namespace DotDash
         #endregion
         #region member data
         private static List<Zone> m_ZoneList;  // list zone objects
-        private static int m_EnemyCount; // keeps track of number of enemies 
+        private static int m_ZoneCount; // keeps track of number of zones
         private float resetTimeNow;
         #endregion
 
@@ -39,8 +39,8 @@ namespace DotDash
 
         public static int ZoneCount
         {
-            get { return m_EnemyCount; }
-            set { m_EnemyCount = value; }
+            get { return m_ZoneCount; }
+            set { m_ZoneCount = value; }
         }
 
         #endregion
@@ -131,9 +131,9 @@ namespace DotDash
         }
 
         // kill if 5 seconds are up
-        public void Kill(GameTime timerSystem)
+        public void Kill(GameTime gameTime)
         {
-            if (UtilitiesClass.DelayTimer(timerSystem, ref resetTimeNow, TIME_OUT, true))
+            if (UtilitiesClass.DelayTimer(gameTime, ref resetTimeNow, TIME_OUT, true))
             {
                 Reset();
             }
@@ -145,8 +145,8 @@ namespace DotDash
         {
             m_ZoneList = new List<Zone>();
 
-            // Set the number of enemies in the game to 1
-            m_EnemyCount = 1;
+            // Set the number of zones in the game to 1
+            m_ZoneCount = 1;
 
         }
 
