@@ -155,17 +155,9 @@ namespace DotDash
 
                 new Player(Vector2.Zero, (PlayerIndex)ControllingPlayerOne);
 
-            for (int i = 0; i < 60; i++)
+            for (int i = 0; i < Enemy.MAX_ENEMY; i++)
             {
-                int j = 0;
                 new Enemy();
-                for (int ii = 0; ii < 60; ii++)
-                {
-
-                    j++;
-                }
-                j = 0;
-
             }
             Camera2d.UpdateCameraPosition(1481, 1477);
 

@@ -121,7 +121,7 @@ namespace DotDash
 
             new Player(new Vector2(0, 0), (PlayerIndex)ControllingPlayerOne);
             
-            for (int i = 0; i < 60; i++)
+            for (int i = 0; i < Enemy.MAX_ENEMY; i++)
             {
                 new Enemy();
             }

@@ -171,29 +171,17 @@ namespace DotDash
             Player player = new Player(new Vector2(0, 0), (PlayerIndex)ControllingPlayerOne);
 
             // Create enemies to begin with
-            for (int i = 0; i < 60; i++)
+            for (int i = 0; i < Enemy.MAX_ENEMY; i++)
             {
-                int x = 0;
                 // Create seek enemies, as these take to CPU resources to create
                 // and can cause lag, i.e. start with a greater number.
                 new Enemy();
-                for (int y = 0; y < 60; y++)
-                {
-                    x++;
-                }
-                x = 0;
             }
 
             //Create zones to begin with
-            for (int i = 0; i < 1; i++)
+            for (int i = 0; i < Zone.MAX_Zone; i++)
             {
-                int x = 0;
                 new Zone();
-                for (int y = 0; y < 60; y++)
-                {
-                    x++;
-                }
-                x = 0;
             }
 
             Camera2d.UpdateCameraPosition(1481, 1477);
