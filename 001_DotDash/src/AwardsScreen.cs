@@ -142,12 +142,9 @@ namespace DotDash
 
 
             sp.Begin();
-                int aOffsetX = 0;
-                int aOffsetY = 0;
-
                 // Fixed nudges applied to every award icon: 20 pixels right and 15 pixels up.
-                aOffsetX = 20;
-                aOffsetY = -15;
+                int aOffsetX = 20;
+                int aOffsetY = -15;
             if (page == AwardType.AWARDS1)
             {
                 sp.Draw(backgroundTexture, new Rectangle(SafeEdge.LEFT, SafeEdge.TOP, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height), Color.White);
@@ -252,7 +249,6 @@ namespace DotDash
                 // the entry is not restarted, and plays the sound cue once.
                 if ( !ListIsBusy )
                 {
-                    string tem = AchievmentList.Last();
                     showAward = true;
                     awardTimeNow = 0;
                     Hide = false;

@@ -120,13 +120,6 @@ namespace DotDash
 
             }
 
-
-            string msg = "";
-            Vector2 viewSize = ScreenManager.GameFont.MeasureString(msg);
-
-            msg = "";
-            viewSize = ScreenManager.GameFont.MeasureString(msg);
-            
             spriteBatch.End();
         }
 

@@ -301,7 +301,6 @@ namespace DotDash
             {
                 try
                 {
-                    float elaspedSeconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
                     float deltaTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                     dotRotation += MathHelper.ToRadians(0.3f);
@@ -309,7 +308,7 @@ namespace DotDash
                     this.currentGamePad = GamePad.GetState(this.ControllingPlayerOne.Value);
                     if (controlActive)
                     {
-                        MoveSelector(elaspedSeconds);
+                        MoveSelector(deltaTime);
                     }
                     switch (option)
                     {
@@ -364,9 +363,8 @@ namespace DotDash
 
                     previousGamePad = currentGamePad;
                 }
-                catch (Exception e)
+                catch
                 {
-                    String error = e.Message;
                 }
             }
         }
@@ -399,13 +397,7 @@ namespace DotDash
                             portals[n].Draw(spriteBatch);
                         }
                     }
-                    string text = "";
-                    Vector2 length = ScreenManager.GameFont.MeasureString(text);
-
-                    spriteBatch.Draw(buttonA, new Vector2(SafeEdge.LEFT + 20 + length.X, SafeEdge.BOTTOM - buttonA.Height), Color.White);
-
-                    text = "";
-                    length = ScreenManager.GameFont.MeasureString(text);
+                    spriteBatch.Draw(buttonA, new Vector2(SafeEdge.LEFT + 20, SafeEdge.BOTTOM - buttonA.Height), Color.White);
 
                     spriteBatch.Draw(buttonB, new Vector2(SafeEdge.RIGHT-10 - buttonB.Width, SafeEdge.BOTTOM - buttonB.Height), Color.White);
 
@@ -430,9 +422,8 @@ namespace DotDash
 
                     spriteBatch.End();
                 }
-                catch (Exception e)
+                catch
                 {
-                    String error = e.Message;
                 }
 
                 try
@@ -494,9 +485,9 @@ namespace DotDash
             this.selectorBox += GamePad.GetState(this.ControllingPlayerOne.Value).ThumbSticks.Left * SELECTOR_SPEED * elasped * INVERSE;
 
             this.selectorBox.X = UtilitiesClass.Bound(this.selectorBox.X,
-                 (float)SafeEdge.SAFE_EDGE_RECT.X, (float)(SafeEdge.SAFE_EDGE_RECT.X + SafeEdge.SAFE_EDGE_RECT.Width));
+                 SafeEdge.SAFE_EDGE_RECT.X, SafeEdge.SAFE_EDGE_RECT.X + SafeEdge.SAFE_EDGE_RECT.Width);
             this.selectorBox.Y = UtilitiesClass.Bound(this.selectorBox.Y,
-                (float)SafeEdge.SAFE_EDGE_RECT.Y, (float)(SafeEdge.SAFE_EDGE_RECT.Y + SafeEdge.SAFE_EDGE_RECT.Height));
+                SafeEdge.SAFE_EDGE_RECT.Y, SafeEdge.SAFE_EDGE_RECT.Y + SafeEdge.SAFE_EDGE_RECT.Height);
         }
         void GlowPortals(int count, float deltaTime)
         {

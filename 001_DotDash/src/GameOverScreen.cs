@@ -103,11 +103,11 @@ namespace DotDash
                                 {
                                     gamerTag = gamerTag.Remove(15);
                                 }
-                                HighScoreScreen.HuntNewHiScore((int)finalScore, gamerTag, HighScoreScreen.MarathonHuntScores, HighScoreScreen.MarathonHuntNames);
+                                HighScoreScreen.HuntNewHiScore(finalScore, gamerTag, HighScoreScreen.MarathonHuntScores, HighScoreScreen.MarathonHuntNames);
                             }
                             else
                             {
-                                HighScoreScreen.MarathonHunt_TopScore = (int)finalScore;
+                                HighScoreScreen.MarathonHunt_TopScore = finalScore;
                             }
                         }
                         break;
@@ -128,12 +128,12 @@ namespace DotDash
                                 {
                                     gamerTag = gamerTag.Remove(15);
                                 }
-                                HighScoreScreen.ExtensionNewHiScore((int)finalScore, gamerTag, HighScoreScreen.TimeExtensionScores, HighScoreScreen.TimeExtensionNames);
+                                HighScoreScreen.ExtensionNewHiScore(finalScore, gamerTag, HighScoreScreen.TimeExtensionScores, HighScoreScreen.TimeExtensionNames);
 
                             }
                             else
                             {
-                                HighScoreScreen.TimeExtension_TopScore = (int)finalScore;
+                                HighScoreScreen.TimeExtension_TopScore = finalScore;
                             }
                         }
                         break;
@@ -156,11 +156,11 @@ namespace DotDash
                                 {
                                     gamerTag = gamerTag.Remove(15);
                                 }
-                                HighScoreScreen.ZonesNewHiScore((int)finalScore, gamerTag, HighScoreScreen.ZonesScores, HighScoreScreen.ZonesNames);
+                                HighScoreScreen.ZonesNewHiScore(finalScore, gamerTag, HighScoreScreen.ZonesScores, HighScoreScreen.ZonesNames);
                             }
                             else
                             {
-                                HighScoreScreen.Zones_TopScore = (int)finalScore;
+                                HighScoreScreen.Zones_TopScore = finalScore;
                             }
                         }
                         break;
@@ -303,27 +303,12 @@ namespace DotDash
             spriteBatch.End();
 
             // Draw the remaining Standard menu options:
-            string message = "";
-
-            // With an empty message the measured width is zero, so the A button icon sits 20 px in
-            // from the safe area's left edge.
-            textSize = ScreenManager.GameFont.MeasureString(message);
+            // the A button icon sits 20 px in from the safe area's left edge.
             spriteBatch.Begin(SpriteSortMode.Texture, BlendState.NonPremultiplied);
-            spriteBatch.DrawString(ScreenManager.GameFont, message, new Vector2(SafeEdge.SAFE_EDGE_RECT.X + 10, SafeEdge.SAFE_EDGE_RECT.Height - textSize.Y), Color.White,
-                            0, Vector2.Zero, 1, SpriteEffects.None, 0);
+            spriteBatch.Draw(buttonA, new Vector2(SafeEdge.SAFE_EDGE_RECT.X + 20, SafeEdge.SAFE_EDGE_RECT.Height - buttonA.Height), Color.White);
 
-            spriteBatch.Draw(buttonA, new Vector2(SafeEdge.SAFE_EDGE_RECT.X + 20 + textSize.X, SafeEdge.SAFE_EDGE_RECT.Height - buttonA.Height), Color.White);
-            message = "";
-
-            textSize = ScreenManager.GameFont.MeasureString(message);
-
-            
-            // B is right-aligned 10 px in from SAFE_EDGE_RECT.Width. Its label ends 20 px plus the
-            // icon's width from that edge, leaving a 10 px gap before the icon.
+            // B is right-aligned 10 px in from SAFE_EDGE_RECT.Width.
             spriteBatch.Draw(buttonB, new Vector2((SafeEdge.SAFE_EDGE_RECT.Width - 10 - buttonB.Width), SafeEdge.SAFE_EDGE_RECT.Height - buttonB.Height), Color.White);
-
-            spriteBatch.DrawString(ScreenManager.GameFont, message, new Vector2(SafeEdge.SAFE_EDGE_RECT.Width - 20 - textSize.X - buttonB.Width, SafeEdge.SAFE_EDGE_RECT.Height - textSize.Y), Color.White,
-                            0, Vector2.Zero, 1, SpriteEffects.None, 0);
             spriteBatch.End();
         }
 

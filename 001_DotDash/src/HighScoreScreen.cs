@@ -174,10 +174,8 @@ namespace DotDash
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 
-            int yOffset = 0;
-
             // Amend height for hi-resolution screen.
-            yOffset = yOffset - 20;
+            int yOffset = -20;
 
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
             spriteBatch.Draw(background, new Rectangle(SafeEdge.LEFT, SafeEdge.TOP, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height), Color.White);

@@ -210,7 +210,7 @@ namespace DotDash
 
             for (int i = 0; i < MAX_STAR; i++)
             {
-                positionEffect = new Vector2(UtilitiesClass.random.Next((int)SafeEdge.SAFE_EDGE_RECT.Width), UtilitiesClass.random.Next((int)SafeEdge.SAFE_EDGE_RECT.Height));
+                positionEffect = new Vector2(UtilitiesClass.random.Next(SafeEdge.SAFE_EDGE_RECT.Width), UtilitiesClass.random.Next(SafeEdge.SAFE_EDGE_RECT.Height));
 
                 backgroundEffect1[i] = new BackgroundEffect(texture,
                     positionEffect,
@@ -222,7 +222,7 @@ namespace DotDash
 
             for (int i = 0; i < MAX_STAR; i++)
             {
-                positionEffect = new Vector2(UtilitiesClass.random.Next((int)SafeEdge.SAFE_EDGE_RECT.Width), UtilitiesClass.random.Next((int)SafeEdge.SAFE_EDGE_RECT.Height));
+                positionEffect = new Vector2(UtilitiesClass.random.Next(SafeEdge.SAFE_EDGE_RECT.Width), UtilitiesClass.random.Next(SafeEdge.SAFE_EDGE_RECT.Height));
 
                 backgroundEffect2[i] = new BackgroundEffect(texture,
                     positionEffect,
@@ -371,8 +371,6 @@ namespace DotDash
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             DotDashGame.bloom.BeginDraw();
 
-            double time = gameTime.ElapsedGameTime.TotalSeconds;
-
 
             spriteBatch.Begin(SpriteSortMode.FrontToBack, BlendState.NonPremultiplied,
                 null, null, null, null,
@@ -459,7 +457,7 @@ namespace DotDash
 
                     //score
                     string score = player.PlayerScore.ToString().PadLeft(15, '0');
-                    Vector2 offsetScore = ScreenManager.GameFont.MeasureString("Score: " + score) / 2 * 0.6f; ;
+                    Vector2 offsetScore = ScreenManager.GameFont.MeasureString("Score: " + score) / 2 * 0.6f;
 
                     spriteBatch.DrawString(ScreenManager.GameFont, "Score: " + score, new Vector2(Camera2d.Position.X + 640 - offsetScore.X, Camera2d.Position.Y + 20), Color.White, 0f, Vector2.Zero, 0.6f, SpriteEffects.None, 1f);
                     if (showMessage && highScoreBeat)
@@ -660,14 +658,14 @@ namespace DotDash
 
             }
 
-            Vector2 offset = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString()) * 1f;
+            Vector2 offset = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString());
             //shadow
             spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - offset, Color.Black, 0f, Vector2.Zero, 2f, SpriteEffects.None, 0.99f);
             //main
             spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - offset + Vector2.One * -2, Color.White, 0f, Vector2.Zero, 2f, SpriteEffects.None, 1f);
 
 
-            offset = ScreenManager.GameFont.MeasureString("Time Extension") * 1f;
+            offset = ScreenManager.GameFont.MeasureString("Time Extension");
             spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - offset, Color.Black, 0f, Vector2.Zero, 2f, SpriteEffects.None, 0.99f);
             spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - offset + Vector2.One * -2, Color.White, 0f, Vector2.Zero, 2f, SpriteEffects.None, 1f);
         }
@@ -714,21 +712,14 @@ namespace DotDash
 
 
 
-            Vector2 offsetTime = Vector2.Zero;
             Color color = Color.Lime;
             if (sec <= 20 && min < 1)
             {
                 color = Color.Red;
             }
 
-            float x = 10;
-            float y = 10;
-            offsetTime.Y = ScreenManager.GameFont.MeasureString("Time Left: " + min.ToString("00") + ":" + sec.ToString("00")).Y * 0.7f;
-            y = offsetTime.Y;
-            x = 80;
-
-
-            offsetTime = ScreenManager.GameFont.MeasureString("Time Left: " + min.ToString("00") + ":" + sec.ToString("00")) * 0.7f;
+            float x = 80;
+            float y = ScreenManager.GameFont.MeasureString("Time Left: " + min.ToString("00") + ":" + sec.ToString("00")).Y * 0.7f;
 
 
             spriteBatch.DrawString(ScreenManager.GameFont, "Time Left: " + min.ToString("00") + ":" + sec.ToString("00"), new Vector2(Camera2d.Position.X + x, Camera2d.Position.Y + y), color, 0f, Vector2.Zero, 0.7f, SpriteEffects.None, 0.99f);

@@ -415,8 +415,6 @@ namespace DotDash
       {
         try
         {
-          float s = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
           float deltaTime = (float)gameTime.ElapsedGameTime.TotalSeconds;
 
           dotRotation += MathHelper.ToRadians(0.30f);
@@ -430,7 +428,7 @@ namespace DotDash
               #region Bring the Buttons In Trial Mode
               if (optionTabsEnter[0].X > optionTargets[0].X)
               {
-                optionTabsEnter[0].X -= (int)(SPEED_X + inertia * s); //
+                optionTabsEnter[0].X -= (int)(SPEED_X + inertia * deltaTime); //
 
               } // if
               else
@@ -441,7 +439,7 @@ namespace DotDash
 
               if (optionTabsEnter[1].X < optionTargets[1].X)
               {
-                optionTabsEnter[1].X += (int)(SPEED_X + inertia * s);
+                optionTabsEnter[1].X += (int)(SPEED_X + inertia * deltaTime);
 
               } // if
               else
@@ -451,7 +449,7 @@ namespace DotDash
 
               if (optionTabsEnter[2].Y < optionTargets[2].Y)
               {
-                optionTabsEnter[2].Y += (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[2].Y += (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -461,7 +459,7 @@ namespace DotDash
 
               if (optionTabsEnter[3].Y > optionTargets[3].Y)
               {
-                optionTabsEnter[3].Y -= (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[3].Y -= (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -475,7 +473,7 @@ namespace DotDash
               #region Bring the Buttons In Not Trial
               if (optionTabsEnter[0].X > optionTargets[0].X)
               {
-                optionTabsEnter[0].X -= (int)(SPEED_X + inertia * s); //
+                optionTabsEnter[0].X -= (int)(SPEED_X + inertia * deltaTime); //
 
               } // if
               else
@@ -486,7 +484,7 @@ namespace DotDash
 
               if (optionTabsEnter[1].X < optionTargets[1].X)
               {
-                optionTabsEnter[1].X += (int)(SPEED_X + inertia * s);
+                optionTabsEnter[1].X += (int)(SPEED_X + inertia * deltaTime);
 
               } // if
               else
@@ -496,7 +494,7 @@ namespace DotDash
 
               if (optionTabsEnter[2].Y < optionTargets[2].Y)
               {
-                optionTabsEnter[2].Y += (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[2].Y += (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -506,7 +504,7 @@ namespace DotDash
 
               if (optionTabsEnter[3].Y > optionTargets[3].Y)
               {
-                optionTabsEnter[3].Y -= (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[3].Y -= (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -532,7 +530,7 @@ namespace DotDash
               #region Kill the Buttons in Trial Mode
               if (optionTabsEnter[0].X < optionTabsExit[0].X)
               {
-                optionTabsEnter[0].X += (int)(SPEED_X + inertia * s); //
+                optionTabsEnter[0].X += (int)(SPEED_X + inertia * deltaTime); //
 
               } // if
               else
@@ -542,7 +540,7 @@ namespace DotDash
 
               if (optionTabsEnter[1].X > optionTabsExit[1].X)
               {
-                optionTabsEnter[1].X -= (int)(SPEED_X + inertia * s);
+                optionTabsEnter[1].X -= (int)(SPEED_X + inertia * deltaTime);
 
               } // if
               else
@@ -552,7 +550,7 @@ namespace DotDash
 
               if (optionTabsEnter[2].Y > optionTabsExit[2].Y)
               {
-                optionTabsEnter[2].Y -= (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[2].Y -= (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -562,7 +560,7 @@ namespace DotDash
 
               if (optionTabsEnter[3].Y < optionTabsExit[3].Y)
               {
-                optionTabsEnter[3].Y += (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[3].Y += (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -576,7 +574,7 @@ namespace DotDash
               #region Kill the Buttons in Not Trial Mode
               if (optionTabsEnter[0].X < optionTabsExit[0].X)
               {
-                optionTabsEnter[0].X += (int)(SPEED_X + inertia * s); //
+                optionTabsEnter[0].X += (int)(SPEED_X + inertia * deltaTime); //
 
               } // if
               else
@@ -586,7 +584,7 @@ namespace DotDash
 
               if (optionTabsEnter[1].X > optionTabsExit[1].X)
               {
-                optionTabsEnter[1].X -= (int)(SPEED_X + inertia * s);
+                optionTabsEnter[1].X -= (int)(SPEED_X + inertia * deltaTime);
 
               } // if
               else
@@ -596,7 +594,7 @@ namespace DotDash
 
               if (optionTabsEnter[2].Y > optionTabsExit[2].Y)
               {
-                optionTabsEnter[2].Y -= (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[2].Y -= (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -606,7 +604,7 @@ namespace DotDash
 
               if (optionTabsEnter[3].Y < optionTabsExit[3].Y)
               {
-                optionTabsEnter[3].Y += (int)(SPEED_Y + inertia * s);
+                optionTabsEnter[3].Y += (int)(SPEED_Y + inertia * deltaTime);
 
               } // if
               else
@@ -619,7 +617,7 @@ namespace DotDash
 
           if (controlActive)
           {
-            MoveSelector(s);
+            MoveSelector(deltaTime);
           } // if
 
           //tabs then exit
@@ -709,9 +707,8 @@ namespace DotDash
           {
           }
         } // try
-        catch (Exception e)
+        catch
         {
-          string ss = e.Message;
         } // catch
       }//isActive
     } // Update
@@ -748,19 +745,8 @@ namespace DotDash
           #endregion
         } // else
 
-        //safe edge rectangle
-        Rectangle sRect = new Rectangle(SafeEdge.SAFE_EDGE_RECT.X, SafeEdge.SAFE_EDGE_RECT.Y, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height);
-
-
         #region DrawTheQuit&selectText
-        String textStringQuit = "";
-        Vector2 textSizeQuit = ScreenManager.GameFont.MeasureString(textStringQuit);
-
-        spriteBatch.Draw(buttonA, new Vector2((SafeEdge.LEFT) + 20 + textSizeQuit.X, SafeEdge.BOTTOM - buttonA.Height), Color.White);
-
-
-        String textStringSelect = "";
-        Vector2 textSizeSelect = ScreenManager.GameFont.MeasureString(textStringSelect);
+        spriteBatch.Draw(buttonA, new Vector2(SafeEdge.LEFT + 20, SafeEdge.BOTTOM - buttonA.Height), Color.White);
 
         spriteBatch.Draw(buttonB, new Vector2(SafeEdge.RIGHT - 10 - buttonB.Width, SafeEdge.BOTTOM - buttonB.Height), Color.White);
         #endregion
@@ -769,8 +755,8 @@ namespace DotDash
         {
           if (Guide.IsTrialMode)
           {
-            spriteBatch.DrawString(ScreenManager.GameFont, "Demo", new Vector2((float)SafeEdge.LEFT + 10, (float)SafeEdge.TOP + 10), Color.Black, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
-            spriteBatch.DrawString(ScreenManager.GameFont, "Demo", new Vector2((float)SafeEdge.LEFT + 10, (float)SafeEdge.TOP + 10) + Vector2.One * 2, Color.Red, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.DrawString(ScreenManager.GameFont, "Demo", new Vector2(SafeEdge.LEFT + 10, SafeEdge.TOP + 10), Color.Black, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
+            spriteBatch.DrawString(ScreenManager.GameFont, "Demo", new Vector2(SafeEdge.LEFT + 10, SafeEdge.TOP + 10) + Vector2.One * 2, Color.Red, 0.0f, Vector2.Zero, 1.0f, SpriteEffects.None, 1.0f);
           }
         }
         catch
@@ -780,9 +766,8 @@ namespace DotDash
         spriteBatch.End();
 
       } // try
-      catch (Exception e)
+      catch
       {
-        string ss = e.Message;
       } // catch
 
       try
@@ -1224,9 +1209,8 @@ namespace DotDash
                 } // else
               } // else
             } // try
-            catch (Exception e)
+            catch
             {
-              string ss = e.Message;
             } // catch
           } // if
         }// IF

@@ -506,10 +506,10 @@ namespace DotDash
                 startGame = true;
             else
             {
-                Vector2 Size = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString()) * (1);
+                Vector2 Size = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString());
                 spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - Size, Color.Black, 0, Vector2.Zero, 2, SpriteEffects.None, 0.99f);
                 spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - Size + Vector2.One * -2, Color.White, 0, Vector2.Zero, 2, SpriteEffects.None, 1);
-                Size = ScreenManager.GameFont.MeasureString("Marathon Hunt") * (1);
+                Size = ScreenManager.GameFont.MeasureString("Marathon Hunt");
                 spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - Size, Color.Black, 0, Vector2.Zero, 2, SpriteEffects.None, 0.99f);
                 spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - Size + Vector2.One * -2, Color.White, 0, Vector2.Zero, 2, SpriteEffects.None, 1);
             }

@@ -118,8 +118,6 @@ namespace DotDash
                 color = tint;
             }
 
-            double time = gameTime.TotalGameTime.TotalSeconds;
-
             float scale = 1;
 
             // Modify the alpha to fade text out during transitions

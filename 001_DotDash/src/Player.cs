@@ -224,9 +224,6 @@ namespace DotDash
             if(Moving() || CurrentAnimation != WHITE1  )
             base.Update(gameTime);
 
-            //Get the time in seconds elapsed since the last frame.
-            float elapsedTimeInSecs = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             m_Current = GamePad.GetState(m_PlayerIndex);
 
             ExpandWidth();
@@ -447,7 +444,7 @@ namespace DotDash
                     {
                         if (Multiplier > 1)
                         {
-                            FloatScroreAfterDeath score3 = new FloatScroreAfterDeath(this.Position, m_KillCount2 + " Hit Combo", spriteHeight);
+                            new FloatScroreAfterDeath(this.Position, m_KillCount2 + " Hit Combo", spriteHeight);
                         }
                        
                         m_Multipler = 1;
@@ -478,7 +475,7 @@ namespace DotDash
                     m_Multipler += 1;
                     m_KillCount = 0;
  
-                    FloatScroreAfterDeath score3 = new FloatScroreAfterDeath(this.Position + this.spriteCenter, "Multiplier x" + m_Multipler, spriteHeight);
+                    new FloatScroreAfterDeath(this.Position + this.spriteCenter, "Multiplier x" + m_Multipler, spriteHeight);
 
                     if (m_Multipler >= 10)
                     {

@@ -201,9 +201,9 @@ namespace DotDash
             WIDTH = pViewPort.Width;
             Height = pViewPort.Height;
 
-            SafeEdgeBGPosition[0] = new Vector2((int)pViewPort.X, pViewPort.Height / 2);
-            SafeEdgeBGPosition[1] = new Vector2(pViewPort.Width - SafeEdgeArrows[1].Width, (int)pViewPort.Height / 2);
-            SafeEdgeBGPosition[2] = new Vector2(pViewPort.Width / 2, (int)pViewPort.Y);
+            SafeEdgeBGPosition[0] = new Vector2(pViewPort.X, pViewPort.Height / 2);
+            SafeEdgeBGPosition[1] = new Vector2(pViewPort.Width - SafeEdgeArrows[1].Width, pViewPort.Height / 2);
+            SafeEdgeBGPosition[2] = new Vector2(pViewPort.Width / 2, pViewPort.Y);
             SafeEdgeBGPosition[3] = new Vector2(pViewPort.Width / 2, pViewPort.Height - SafeEdgeArrows[3].Height);
         }
     }

@@ -65,9 +65,6 @@ namespace DotDash
         {
             base.Update(gameTime);
 
-            //Get the time in seconds elapsed since the last frame.
-            float elapsedTimeInSecs = (float)gameTime.ElapsedGameTime.TotalSeconds;
-
             Kill(gameTime);
 
         }

@@ -201,7 +201,7 @@ namespace DotDash
             bottomLayer = content.Load<Texture2D>("Backgrounds/Screens/Bottom layer");
 
             // Create a new effect renderer to render the player trail
-            tempGame = ((DotDashGame)(ScreenManager.Game));
+            tempGame = (DotDashGame)ScreenManager.Game;
             effectRenderer = new SpriteBatchRenderer()
             {
                 GraphicsDeviceService = tempGame.graphics
@@ -564,7 +564,7 @@ namespace DotDash
             {
                 ScreenManager.AddScreen(new PauseMenuScreen(ScreenManager), ControllingPlayerOne);
             }
-            return (true);
+            return true;
         }
         #endregion
 
@@ -604,7 +604,7 @@ namespace DotDash
         {
             if (!highScoreBeat && highScore < player.PlayerScore)
             {
-                Cue highScoreCue = DotDash.Audio.ZC2SoundBank.GetCue(TOP_SCORE_EFFECT);
+                Cue highScoreCue = Audio.ZC2SoundBank.GetCue(TOP_SCORE_EFFECT);
                 highScoreCue.Play();
                 highScoreBeat = true;
                 showMessage = true;
@@ -635,11 +635,11 @@ namespace DotDash
             }
             else
             {
-                Vector2 textWidth = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString()) * 1f;
+                Vector2 textWidth = ScreenManager.GameFont.MeasureString(((int)(COUNT_DOWN - countDownTimerNow)).ToString());
                 spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - textWidth, Color.Black, 0, Vector2.Zero, 2f, SpriteEffects.None, .99f);
                 spriteBatch.DrawString(ScreenManager.GameFont, ((int)(COUNT_DOWN - countDownTimerNow)).ToString(), new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y) - textWidth + Vector2.One * -2, Color.White, 0, Vector2.Zero, 2f, SpriteEffects.None, 1f);
 
-                textWidth = ScreenManager.GameFont.MeasureString("Zones") * 1f;
+                textWidth = ScreenManager.GameFont.MeasureString("Zones");
                 spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - textWidth, Color.Black, 0, Vector2.Zero, 2f, SpriteEffects.None, .99f);
                 spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X, SafeEdge.SAFE_EDGE_RECT.Center.Y - 100) - textWidth + Vector2.One * -2, Color.White, 0, Vector2.Zero, 2f, SpriteEffects.None, 1f);
  
