@@ -19,11 +19,7 @@ namespace DotDash
             MARATHON_HUNT, IN_TIME, ZONES
         };
 
-        /// <summary>
-        /// new GameMode() is the enum's default value 0, so the mode starts as MARATHON_HUNT until
-        /// something assigns it.
-        /// </summary>
-        public static GameMode Mode = new GameMode();
+        public static GameMode Mode = GameMode.MARATHON_HUNT;
         public static int GameSpeed = 100;
         #endregion
         #region ASSETS

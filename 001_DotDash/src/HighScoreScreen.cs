@@ -179,7 +179,7 @@ namespace DotDash
 
             spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.NonPremultiplied);
             spriteBatch.Draw(background, new Rectangle(SafeEdge.LEFT, SafeEdge.TOP, SafeEdge.SAFE_EDGE_RECT.Width, SafeEdge.SAFE_EDGE_RECT.Height), Color.White);
-            spriteBatch.Draw(buttonB, new Vector2(SafeEdge.RIGHT - MAX_SCORES - buttonB.Width, SafeEdge.BOTTOM - buttonB.Height), Color.White);
+            spriteBatch.Draw(buttonB, new Vector2(SafeEdge.RIGHT - 10 - buttonB.Width, SafeEdge.BOTTOM - buttonB.Height), Color.White);
 
             if (hType == HighScoreType.MARATHON_HUNT)
             {
@@ -203,8 +203,8 @@ namespace DotDash
 
                 Vector2 hCentre = ScreenManager.GameFont.MeasureString("Marathon Hunt") / 2 * 0.8f;
                 // Draw High Score Type
-                spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
-                spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Marathon Hunt", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
             }
             else if( hType == HighScoreType.TIME_EXTENSION )
             {
@@ -228,8 +228,8 @@ namespace DotDash
 
                 Vector2 hCentre = ScreenManager.GameFont.MeasureString("Time Extension") / 2 * 0.8f;
                 // Draw High Score Type
-                spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
-                spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Time Extension", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
             }
             else if (hType == HighScoreType.ZONES)
             {
@@ -253,8 +253,8 @@ namespace DotDash
 
                 Vector2 hCentre = ScreenManager.GameFont.MeasureString("Zones") / 2 * 0.8f;
                 // Draw High Score Type
-                spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
-                spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + MAX_SCORES - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130), Color.Black, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
+                spriteBatch.DrawString(ScreenManager.GameFont, "Zones", new Vector2(SafeEdge.SAFE_EDGE_RECT.Center.X + 10 - hCentre.X, SafeEdge.TOP + 130) + Vector2.One * 2, Color.White, 0.0f, Vector2.Zero, 0.8f, SpriteEffects.None, 0.0f);
             }      
             
             spriteBatch.End();

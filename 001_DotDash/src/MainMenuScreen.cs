@@ -347,9 +347,9 @@ namespace DotDash
               },
                new RadialGravityModifier()
               {
-                Position = new Vector2(SPEED_X, 400.0f),
+                Position = new Vector2(50.0f, 400.0f),
                 Radius = 500.0f,
-                InnerRadius = SPEED_X,
+                InnerRadius = 50.0f,
                 Strength = 80.0f
               }
             }
@@ -911,8 +911,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[0].X + 32, optionTabsEnter[0].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -939,8 +939,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[1].X + 32, optionTabsEnter[1].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -967,8 +967,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[2].X + 32, optionTabsEnter[2].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -994,8 +994,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[3].X + 32, optionTabsEnter[3].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -1030,8 +1030,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[0].X + 32, optionTabsEnter[0].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -1058,8 +1058,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[1].X + 32, optionTabsEnter[1].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 
@@ -1086,8 +1086,8 @@ namespace DotDash
                       {
                         Position = new Vector2(optionTabsEnter[2].X + 32, optionTabsEnter[2].Y + 32),
                         Radius = 500.0f,
-                        InnerRadius = SPEED_X,
-                        Strength = SPEED_X
+                        InnerRadius = 50.0f,
+                        Strength = 50.0f
                       };
                     }
 

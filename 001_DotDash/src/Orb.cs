@@ -150,7 +150,7 @@ namespace DotDash
             int num = 0;
 
             // If 'Zone of colour' play type get orb mapped to local player colour.
-            if (Globals.Mode == default(Globals.GameMode))
+            if (Globals.Mode == Globals.GameMode.MARATHON_HUNT)
             {
                 num = UtilitiesClass.RandomBetween(0, 15);
                 // 'num' - determines frequency of appearance.
@@ -259,7 +259,7 @@ namespace DotDash
             }
             else if (Globals.Mode == Globals.GameMode.ZONES)
             {
-                num = UtilitiesClass.RandomBetween(0, MAX);
+                num = UtilitiesClass.RandomBetween(0, 10);
 
                 switch (num)
                 {
