@@ -72,16 +72,16 @@ namespace DotDash
         {
             if (m_IsAlive)
             {
-                Vector2 m_StringWidth = pSpriteFont.MeasureString(this.m_Score) / 2 * m_Scale;
+                Vector2 stringWidth = pSpriteFont.MeasureString(this.m_Score) / 2 * m_Scale;
                 Color color = Color.Gold;
                 if (m_Score.Contains("Multiplier") || m_Score.Contains("Combo"))
                     color = Color.Red;
 
                 Vector2 pos = new Vector2((Int32)m_CurrentPosition.X, (Int32)m_CurrentPosition.Y);
-                pSpriteBatch.DrawString(pSpriteFont, m_Score, pos - m_StringWidth, 
+                pSpriteBatch.DrawString(pSpriteFont, m_Score, pos - stringWidth, 
                     new Color(new Vector4(Color.Black.ToVector3(), m_Alphabit)), 0,
                     Vector2.Zero, m_Scale, SpriteEffects.None, m_Layer - 0.1f);
-                pSpriteBatch.DrawString(pSpriteFont, m_Score, pos - m_StringWidth + Vector2.One, 
+                pSpriteBatch.DrawString(pSpriteFont, m_Score, pos - stringWidth + Vector2.One, 
                     new Color(new Vector4(color.ToVector3(), m_Alphabit)), 0,
                     Vector2.Zero, m_Scale, SpriteEffects.None, m_Layer - 0.05f);
 

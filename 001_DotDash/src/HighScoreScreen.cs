@@ -46,16 +46,6 @@ namespace DotDash
         HighScoreType hType;
         #endregion
 
-        #region Properties
-        bool IsActive
-        {
-            get
-            {
-                return base.IsActive;
-            }
-        }
-        #endregion
-
         #region Initialisation
         public HighScoreScreen()
         {

@@ -40,7 +40,7 @@ namespace DotDash
 
         DotDashGame tempGame;
 
-        //Projectile Mercurly
+        //Project Mercury
         ParticleEffect playerTrailEffect;
         Renderer effectRenderer;
         static ParticleEffect portalEffect;

@@ -66,13 +66,6 @@ namespace DotDash
         public static int Difficulty = 1;
         public static bool FriendlyFire = false;
 
-        bool IsActive
-        {
-            get
-            {
-                return base.IsActive;
-            }
-        }
         /// <summary>
         /// Constructor.
         /// </summary>
@@ -232,19 +225,19 @@ namespace DotDash
             spriteBatch.Begin();
             
             //First Stat Bar, Music Volume
-            decimal m_MusicVolume = (decimal)(Audio.MusicVolume * 100);
+            decimal musicVolume = (decimal)(Audio.MusicVolume * 100);
             
             
             // Worked example: a volume of 0.7 becomes about 70 (possibly 69.99999 after 0.1 float
             // steps). Rounding to one decimal place gives 70.0, and dividing by 10 gives 7.0. The
             // loop then draws 7 segments. A value of 6.5 would still draw 7, because the loop runs
             // while i is less than 6.5.
-            m_MusicVolume = decimal.Round(m_MusicVolume, 1);
-            m_MusicVolume = m_MusicVolume / 10;
+            musicVolume = decimal.Round(musicVolume, 1);
+            musicVolume = musicVolume / 10;
 
             // Segments start 100 pixels right of centre and are spaced 20 pixels apart, so a full
             // bar of 10 ends at +280.
-            for (int i = 0; i < m_MusicVolume; i++)
+            for (int i = 0; i < musicVolume; i++)
                 spriteBatch.Draw(statTexture, new Vector2(position.X + 100 + (i * 20), position.Y - 35), Color.White);
 
             spriteBatch.DrawString(ScreenManager.GameFont, "Music Volume :", new Vector2(position.X - 250, position.Y - 40), Color.White);
@@ -254,14 +247,14 @@ namespace DotDash
 
             //Second Stat Bar, SFX Volume
 
-            decimal m_SFXVolume = (decimal)(Audio.EffectsVolume * 100);
+            decimal sfxVolume = (decimal)(Audio.EffectsVolume * 100);
 
 
             // Same rounding and scaling as the music bar, drawn 50 pixels lower.
-            m_SFXVolume = decimal.Round(m_SFXVolume, 1);
-            m_SFXVolume = m_SFXVolume / 10;
+            sfxVolume = decimal.Round(sfxVolume, 1);
+            sfxVolume = sfxVolume / 10;
 
-            for (int i = 0; i < m_SFXVolume; i++)
+            for (int i = 0; i < sfxVolume; i++)
                 spriteBatch.Draw(statTexture, new Vector2(position.X + 100 + (i * 20), position.Y + 15), Color.White);
 
             spriteBatch.DrawString(ScreenManager.GameFont, "SFX Volume   :", new Vector2(position.X - 250, position.Y + 20), Color.White);

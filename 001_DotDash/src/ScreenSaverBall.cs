@@ -60,9 +60,9 @@ namespace DotDash
             #region Timing Variable
             // Elapsed seconds make the speed independent of frame rate. At 60 fps, a velocity of
             // 60 moves about 1 pixel per frame.
-            float m_Elapsed = (float)pGameTime.ElapsedGameTime.TotalSeconds;
+            float elapsed = (float)pGameTime.ElapsedGameTime.TotalSeconds;
             #endregion
-            Move(m_Elapsed);
+            Move(elapsed);
             CheckCollision();
         }
 
