@@ -40,23 +40,23 @@ namespace DORDEVEX
 		{
 			float Time = (float)pGameTime.ElapsedGameTime.TotalSeconds;
 
-			(CurrentKeyboardState) = Keyboard.GetState();
-			(CurrentGamePadState) = GamePad.GetState(pPlayerIndex);
+			CurrentKeyboardState = Keyboard.GetState();
+			CurrentGamePadState = GamePad.GetState(pPlayerIndex);
 
 			if( IsLeft( pPlayerIndex ) == true )
 			{
 				if( SafeEdgeRect.X > (DefaultSafeEdgeRect.X - MAX_MINUS_VALUE) )
 				{
-					SafeEdgeRect.X -= (int)((float)INCREMENT * Time);
-					SafeEdgeRect.Width += (int)((float)INCREMENT * Time);
+					SafeEdgeRect.X -= (int)(INCREMENT * Time);
+					SafeEdgeRect.Width += (int)(INCREMENT * Time);
 				}
 			}
 			else if( IsRight( pPlayerIndex ) == true )
 			{
 				if( SafeEdgeRect.X < (DefaultSafeEdgeRect.X + MAX_MINUS_VALUE) )
 				{
-					SafeEdgeRect.X += (int)((float)INCREMENT * Time);
-					SafeEdgeRect.Width -= (int)((float)INCREMENT * Time);
+					SafeEdgeRect.X += (int)(INCREMENT * Time);
+					SafeEdgeRect.Width -= (int)(INCREMENT * Time);
 				}
 			}
 
@@ -65,26 +65,26 @@ namespace DORDEVEX
 			{
 				if( SafeEdgeRect.Y > (DefaultSafeEdgeRect.Y - MAX_MINUS_VALUE) )
 				{
-					SafeEdgeRect.Y -= (int)((float)INCREMENT * Time);
-					SafeEdgeRect.Height += (int)((float)INCREMENT * Time);
+					SafeEdgeRect.Y -= (int)(INCREMENT * Time);
+					SafeEdgeRect.Height += (int)(INCREMENT * Time);
 				}
 			}
 			else if( IsUp( pPlayerIndex ) == true )
 			{
 				if( SafeEdgeRect.Y < (DefaultSafeEdgeRect.Y + MAX_MINUS_VALUE) )
 				{
-					SafeEdgeRect.Y += (int)((float)INCREMENT * Time);
-					SafeEdgeRect.Height -= (int)((float)INCREMENT * Time);
+					SafeEdgeRect.Y += (int)(INCREMENT * Time);
+					SafeEdgeRect.Height -= (int)(INCREMENT * Time);
 				}
 			}
 
 			PreviousGamePadState = CurrentGamePadState;
 			PreviousKeyboardState = CurrentKeyboardState;
 
-			SafeEdgeBGPosition[(int)SIDE.LEFT] = new Vector2((float)SafeEdgeRect.X, (float)(DefaultSafeEdgeRect.Height / 2));
-			SafeEdgeBGPosition[(int)SIDE.RIGHT] = new Vector2( (float)(SafeEdgeRect.Width - SafeEdgeArrows[(int)SIDE.RIGHT].Width), (float)(DefaultSafeEdgeRect.Height / 2));
-			SafeEdgeBGPosition[(int)SIDE.TOP] = new Vector2((float)(DefaultSafeEdgeRect.Width / 2), (float)SafeEdgeRect.Y);
-			SafeEdgeBGPosition[(int)SIDE.BOTTOM] = new Vector2((float)(DefaultSafeEdgeRect.Width / 2), (float)(SafeEdgeRect.Height - SafeEdgeArrows[(int)SIDE.BOTTOM].Height));
+			SafeEdgeBGPosition[(int)SIDE.LEFT] = new Vector2(SafeEdgeRect.X, DefaultSafeEdgeRect.Height / 2);
+			SafeEdgeBGPosition[(int)SIDE.RIGHT] = new Vector2(SafeEdgeRect.Width - SafeEdgeArrows[(int)SIDE.RIGHT].Width, DefaultSafeEdgeRect.Height / 2);
+			SafeEdgeBGPosition[(int)SIDE.TOP] = new Vector2(DefaultSafeEdgeRect.Width / 2, SafeEdgeRect.Y);
+			SafeEdgeBGPosition[(int)SIDE.BOTTOM] = new Vector2(DefaultSafeEdgeRect.Width / 2, SafeEdgeRect.Height - SafeEdgeArrows[(int)SIDE.BOTTOM].Height);
 		}
 
 		static public void Draw( SpriteBatch pSpriteBatch )
@@ -150,10 +150,10 @@ namespace DORDEVEX
 			DefaultSafeEdgeRect = new Rectangle(pViewPort.X, pViewPort.Y, pViewPort.Width, pViewPort.Height);
 			SafeEdgeRect = DefaultSafeEdgeRect;
 
-			SafeEdgeBGPosition[(int)SIDE.LEFT] = new Vector2((float)pViewPort.X, (float)(pViewPort.Height / 2));
-			SafeEdgeBGPosition[(int)SIDE.RIGHT] = new Vector2((float)(pViewPort.Width - SafeEdgeArrows[(int)SIDE.RIGHT].Width), (float)(pViewPort.Height / 2));
-			SafeEdgeBGPosition[(int)SIDE.TOP] = new Vector2((float)(pViewPort.Width / 2), (float)pViewPort.Y);
-			SafeEdgeBGPosition[(int)SIDE.BOTTOM] = new Vector2((float)(pViewPort.Width / 2), (float)(pViewPort.Height - SafeEdgeArrows[(int)SIDE.BOTTOM].Height));
+			SafeEdgeBGPosition[(int)SIDE.LEFT] = new Vector2(pViewPort.X, pViewPort.Height / 2);
+			SafeEdgeBGPosition[(int)SIDE.RIGHT] = new Vector2(pViewPort.Width - SafeEdgeArrows[(int)SIDE.RIGHT].Width, pViewPort.Height / 2);
+			SafeEdgeBGPosition[(int)SIDE.TOP] = new Vector2(pViewPort.Width / 2, pViewPort.Y);
+			SafeEdgeBGPosition[(int)SIDE.BOTTOM] = new Vector2(pViewPort.Width / 2, pViewPort.Height - SafeEdgeArrows[(int)SIDE.BOTTOM].Height);
 		}
 	}
 }
