@@ -10,7 +10,7 @@ Writes these three files into the folder that holds this script:
 
 Run it from anywhere:
 
-    python3 001_DotDash/Content/Audio/make_banks.py
+    python3 DotDash/Content/Audio/make_banks.py
 
 It uses only the Python 3 standard library. The output is deterministic: timestamps
 and CRCs are written as 0, so running it twice gives identical bytes.
