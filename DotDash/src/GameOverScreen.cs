@@ -302,8 +302,8 @@ namespace DotDash
             }
             spriteBatch.End();
 
-            // Draw the remaining Standard menu options:
-            // the A button icon sits 20 px in from the safe area's left edge.
+            // Draw the remaining Standard menu options. The A button icon sits 20 px in from the
+            // safe area's left edge.
             spriteBatch.Begin(SpriteSortMode.Texture, BlendState.NonPremultiplied);
             spriteBatch.Draw(buttonA, new Vector2(SafeEdge.SAFE_EDGE_RECT.X + 20, SafeEdge.SAFE_EDGE_RECT.Height - buttonA.Height), Color.White);
 
